@@ -1,0 +1,206 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+
+public class ConfigsData : GlobalSingletonBehaviour<ConfigsData>
+{
+	public bool IsInit;
+	// for base objects
+	Dictionary<string, Dictionary<string, object>> objectConfigs = new Dictionary<string, Dictionary<string, object>>();
+	Dictionary<string, object> objectProperties;
+	private const string _fileConfigUpdates = "Objects.json";
+
+	// for customers
+	Dictionary<string, Dictionary<string, object>> customersConfigs = new Dictionary<string, Dictionary<string, object>>();	
+	Dictionary<string, object> customersProperties;
+	const string _fileConfigCustomers = "Customers.json";
+
+	// for ingredients
+	Dictionary<string, Dictionary<string, object>> ingredientsConfigs = new Dictionary<string, Dictionary<string, object>>();
+	Dictionary<string, object> ingredientsProperties;
+	const string _fileConfigIngredients = "Ingredients.json";
+
+	// for artifacts
+	Dictionary<string, Dictionary<string, object>> artifactsConfigs = new Dictionary<string, Dictionary<string, object>>();	
+	Dictionary<string, object> artifactsProperties;
+	const string _fileConfigArtifacts = "Artifacts.json";
+
+	private Coroutine cr_LoadConfigs = null;
+	public void LoadConfigs()
+	{
+        if (IsInit) return;
+
+        if (cr_LoadConfigs == null)
+		    cr_LoadConfigs = StartCoroutine(Cr_LoadConfigs());
+	}
+
+	public IEnumerator Cr_LoadConfigs()
+	{
+		IsInit = true;
+		string jsonString;
+		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			var path = $"{Application.streamingAssetsPath}/Configs/{_fileConfigUpdates}";
+			// if it doesn't on the right path it'll fix it
+			if (!path.Contains("://")) path = "file://" + path;
+			var www = new WWW(path); yield return www;
+			jsonString = www.text;
+
+		}
+		else
+		{
+			jsonString = File.ReadAllText($"{Application.streamingAssetsPath}/Configs/{_fileConfigUpdates}");
+		}
+		WyrmTale.JSON jSON = new WyrmTale.JSON();
+		jSON.serialized = jsonString;
+		WyrmTale.JSON[] jsons_objects = jSON.ToArray<WyrmTale.JSON>("objects");
+		for (int n = 0; n < jsons_objects.Length; n++)
+		{
+			string nameObjectConfig = jsons_objects[n].ToString("tag");
+			WyrmTale.JSON[] jsons_object_properties = jsons_objects[n].ToArray<WyrmTale.JSON>("properties");
+			Dictionary<string, object> propertiesTempDict = new Dictionary<string, object>();
+			for (int j = 0; j < jsons_object_properties.Length; j++) // For each list (move, speed, etc)
+			{
+				string nameProp = jsons_object_properties[j].ToString("name");
+				object valueProp = jsons_object_properties[j]["value"];
+				propertiesTempDict.Add(nameProp, valueProp);
+			}
+			objectConfigs.Add(nameObjectConfig, propertiesTempDict);
+		}
+
+
+		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			var path = $"{Application.streamingAssetsPath}/Configs/{_fileConfigCustomers}";
+			// if it doesn't on the right path it'll fix it
+			if (!path.Contains("://")) path = "file://" + path;
+			var www = new WWW(path); yield return www;
+			jsonString = www.text;
+			Debug.Log(jsonString);
+
+		}
+		else
+		{
+            jsonString = File.ReadAllText($"{Application.streamingAssetsPath}/Configs/{_fileConfigCustomers}");
+        }
+		jSON = new WyrmTale.JSON();
+		jSON.serialized = jsonString;
+		WyrmTale.JSON[] json_jresource_customers = jSON.ToArray<WyrmTale.JSON>("customers");
+		for (int n = 0; n < json_jresource_customers.Length; n++)
+		{
+			string nameCustomerConfig = json_jresource_customers[n].ToString("tag");
+			WyrmTale.JSON[] json_jresource_properties = json_jresource_customers[n].ToArray<WyrmTale.JSON>("properties");
+			Dictionary<string, object> propertiesTempDict = new Dictionary<string, object>();
+			for (int j = 0; j < json_jresource_properties.Length; j++) // For each list (move, speed, etc)
+			{
+				string nameProp = json_jresource_properties[j].ToString("name");
+				object valueProp = json_jresource_properties[j]["value"];
+				propertiesTempDict.Add(nameProp, valueProp);
+			}
+			customersConfigs.Add(nameCustomerConfig, propertiesTempDict);
+		}
+
+
+		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			var path = $"{Application.streamingAssetsPath}/Configs/{_fileConfigIngredients}";
+			// if it doesn't on the right path it'll fix it
+			if (!path.Contains("://")) path = "file://" + path;
+			var www = new WWW(path); yield return www;
+			jsonString = www.text;
+
+		}
+		else
+		{
+			jsonString = File.ReadAllText($"{Application.streamingAssetsPath}/Configs/{_fileConfigIngredients}");
+		}
+		jSON = new WyrmTale.JSON();
+		jSON.serialized = jsonString;
+		WyrmTale.JSON[] json_jresource_ingredients = jSON.ToArray<WyrmTale.JSON>("ingredients");
+		for (int n = 0; n < json_jresource_ingredients.Length; n++)
+		{
+			string nameIngredientConfig = json_jresource_ingredients[n].ToString("tag");
+			WyrmTale.JSON[] json_jresource_properties = json_jresource_ingredients[n].ToArray<WyrmTale.JSON>("properties");
+			Dictionary<string, object> propertiesTempDict = new Dictionary<string, object>();
+			for (int j = 0; j < json_jresource_properties.Length; j++) // For each list (move, speed, etc)
+			{
+				string nameProp = json_jresource_properties[j].ToString("name");
+				object valueProp = json_jresource_properties[j]["value"];
+				propertiesTempDict.Add(nameProp, valueProp);
+			}
+			ingredientsConfigs.Add(nameIngredientConfig, propertiesTempDict);
+		}
+
+
+		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+		{
+			var path = $"{Application.streamingAssetsPath}/Configs/{_fileConfigArtifacts}";
+			// if it doesn't on the right path it'll fix it
+			if (!path.Contains("://")) path = "file://" + path;
+			var www = new WWW(path); yield return www;
+			jsonString = www.text;
+
+		}
+		else
+		{
+			jsonString = File.ReadAllText($"{Application.streamingAssetsPath}/Configs/{_fileConfigArtifacts}");
+		}
+		jSON = new WyrmTale.JSON();
+		jSON.serialized = jsonString;
+		WyrmTale.JSON[] json_jresource_artifacts = jSON.ToArray<WyrmTale.JSON>("artifacts");
+		for (int n = 0; n < json_jresource_artifacts.Length; n++)
+		{
+			string nameArtifactConfig = json_jresource_artifacts[n].ToString("name");
+			WyrmTale.JSON[] json_jresource_properties = json_jresource_artifacts[n].ToArray<WyrmTale.JSON>("properties");
+			Dictionary<string, object> propertiesTempDict = new Dictionary<string, object>();
+			for (int j = 0; j < json_jresource_properties.Length; j++) // For each list (move, speed, etc)
+			{
+				string nameProp = json_jresource_properties[j].ToString("name");
+				object valueProp = json_jresource_properties[j]["value"];
+				propertiesTempDict.Add(nameProp, valueProp);
+			}
+			artifactsConfigs.Add(nameArtifactConfig, propertiesTempDict);
+		}
+	}
+
+	public object GetObjectPropertieValue(string nameConfig, string nameProp)
+	{
+		if (objectConfigs.TryGetValue(nameConfig, out objectProperties))
+		{
+			objectProperties.TryGetValue(nameProp, out object value);
+			return value;
+		}
+		return null;
+	}
+
+	public object GetCustomerPropertieValue(string nameConfig, string nameProp)
+	{
+		if (customersConfigs.TryGetValue(nameConfig, out customersProperties))
+		{
+			customersProperties.TryGetValue(nameProp, out object value);
+			return value;
+		}
+		return null;
+	}
+
+	public object GetIngredientPropertieValue(string nameConfig, string nameProp)
+	{
+		if (ingredientsConfigs.TryGetValue(nameConfig.ToLower(), out ingredientsProperties))
+		{
+			ingredientsProperties.TryGetValue(nameProp, out object value);
+			return value;
+		}
+		return null;
+	}
+
+	public object GetArtifactPropertieValue(string nameConfig, string nameProp)
+	{
+		if (artifactsConfigs.TryGetValue(nameConfig.ToLower(), out artifactsProperties))
+		{
+			artifactsProperties.TryGetValue(nameProp, out object value);
+			return value;
+		}
+		return null;
+	}
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NewArtifact : MonoBehaviour
+{
+    Button butArtif;
+    ArtifactManager artifactManager;
+    void Awake()
+    {
+        butArtif = GetComponent<Button>();
+        artifactManager = FindObjectOfType<ArtifactManager>();
+
+        if (artifactManager != null)
+        {
+            butArtif.onClick.AddListener(artifactManager.OpenArtifactShop);
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NewContine1 : MonoBehaviour
+{
+    Button but_restart;
+    LevelInitManager levelInitManager;
+    private void Start()
+    {
+        levelInitManager = FindObjectOfType<LevelInitManager>();
+        but_restart = GetComponent<Button>();
+        but_restart.onClick.AddListener(levelInitManager.Continue);
+    }
+}

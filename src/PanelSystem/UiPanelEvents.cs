@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace Cyvatix.PanelSystem {
+    [AddComponentMenu("Cyvatix/PanelSystem/UiPanelEvents")]
+    public class UiPanelEvents : MonoBehaviour {
+        public EventPanel OnBeforeOpen = new EventPanel();
+        public EventPanel OnAfterOpen = new EventPanel();
+        public EventPanel OnBeforeClose = new EventPanel();
+        public EventPanel OnAfterClose = new EventPanel();
+    }
+    [System.Serializable]
+    public class EventPanel : UnityEvent<UiPanel> {
+
+    }
+}

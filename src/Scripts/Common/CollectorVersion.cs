@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class CollectorVersion : MonoBehaviour
+{
+	void Start()
+	{
+		gameObject.SetActive (false);
+		gameObject.SetActive (true);
+	}
+}

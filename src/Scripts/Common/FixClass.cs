@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class FixClass : MonoBehaviour
+{
+	void Start ()
+	{
+	}
+
+	void Update ()
+	{
+	}
+}
