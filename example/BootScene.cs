@@ -1,10 +1,31 @@
-// Scene 0: the global singletons that live through every scene load.
+// Scene 0: the global singletons that live through every scene load, then the main menu.
+using Cyvatix.Audio;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public static class BootScene
 {
     public static void Build()
     {
-        new GameObject("Boot");
+        Make.Add<ProjectSettings>(Make.Object("ProjectSettings"),
+            "isLORVOZA_Survey", Program.Flags.Contains("--survey"),
+            "isLORVOZA_Collector", Program.Flags.Contains("--collector"),
+            "isTrophiesEnabled", Program.Flags.Contains("--trophies"),
+            "isCheatEnabled", Program.Flags.Contains("--cheats"));
+        Make.Add<UserData>(Make.Object("UserData"));
+        Make.Add<AudioManager>(Make.Object("AudioManager"));
+        Make.Add<LevelsData>(Make.Object("LevelsData"));
+        Make.Add<ConfigsData>(Make.Object("ConfigsData"));
+        Make.Add<TransitionManager>(Make.Object("TransitionManager"));
+        Make.Add<BootLoader>(Make.Object("Boot"));
+    }
+}
+
+// Moves on from the boot scene once the singletons are awake, as the splash scene of a build does.
+public class BootLoader : MonoBehaviour
+{
+    private void Start()
+    {
+        SceneManager.LoadScene(TransitionManager.idSceneMainMenu);
     }
 }

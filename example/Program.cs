@@ -10,8 +10,13 @@ public static class Program
 
     public static int Main(string[] args)
     {
+        Register(args);
+        return Player.Run(Console.In, Console.Out);
+    }
+
+    public static void Register(string[] args)
+    {
         Flags.UnionWith(args);
         Player.RegisterScene(0, "boot", BootScene.Build);
-        return Player.Run(Console.In, Console.Out);
     }
 }

@@ -54,7 +54,7 @@ public class UpgradesManager : LocalSingletonBehaviour<UpgradesManager>
 
     public void ImproveUpgrade(string key, int value, int cost)
     {
-        GlobalSingletonBehaviour<UserData>.I.SaveUpgrade(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), key, value);
+        GlobalSingletonBehaviour<UserData>.I.SaveUpgrade(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), key, value, cost);
     }
 
     public int GetSnackCount()

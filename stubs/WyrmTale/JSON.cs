@@ -75,7 +75,7 @@ namespace WyrmTale
                 case JsonValueKind.String:
                     return element.GetString();
                 case JsonValueKind.Number:
-                    return element.TryGetInt32(out int number) ? number : element.GetDouble();
+                    return element.TryGetInt32(out int number) ? (object)number : element.GetDouble();
                 case JsonValueKind.True:
                     return true;
                 case JsonValueKind.False:

@@ -14,7 +14,12 @@ public sealed class GameRun : IDisposable
 
     public string Play(params string[] commands) => PlayWith(new string[0], commands);
 
-    public string PlayWith(string[] flags, params string[] commands)
+    public string PlayWith(string[] flags, params string[] commands) => Run("Example.dll", flags, commands);
+
+    // Runs a probe scenario (ProbeHost) in the game's world until it ends.
+    public string Probe(string scenario) => Run("Game.Tests.dll", new[] { scenario }, new[] { "wait 60" });
+
+    private string Run(string program, string[] arguments, string[] commands)
     {
         var start = new ProcessStartInfo("dotnet")
         {
@@ -23,10 +28,10 @@ public sealed class GameRun : IDisposable
             RedirectStandardOutput = true,
             RedirectStandardError = true,
         };
-        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Example.dll"));
-        foreach (string flag in flags)
+        start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, program));
+        foreach (string argument in arguments)
         {
-            start.ArgumentList.Add(flag);
+            start.ArgumentList.Add(argument);
         }
         start.Environment["PERSISTENT_DATA_PATH"] = DataPath;
         using var process = Process.Start(start);

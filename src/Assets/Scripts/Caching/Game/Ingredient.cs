@@ -14,12 +14,12 @@ public class Ingredient : IEquatable<Ingredient>
 
     public bool ExclusiveSprite { get; private set; }
 
-    public Ingredient(string name, int value, string spriteId, bool exclusiveSprite = false)
+    public Ingredient(string name, int value, string spriteId, bool isEmpty = false)
     {
         Name = name;
         Value = value;
         SpriteId = spriteId;
-        ExclusiveSprite = exclusiveSprite;
+        ExclusiveSprite = isEmpty;
     }
 
     public void SetAddedCost(int value)

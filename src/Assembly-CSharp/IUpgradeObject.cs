@@ -1,0 +1,8 @@
+public interface IUpgradeObject
+{
+    void Init();
+
+    void PreviewInit();
+
+    void ShowUpgrade(UpgradeValue upgradeValue);
+}

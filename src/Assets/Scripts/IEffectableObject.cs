@@ -1,0 +1,4 @@
+public interface IEffectableObject
+{
+    void PlayEffect();
+}

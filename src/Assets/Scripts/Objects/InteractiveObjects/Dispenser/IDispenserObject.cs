@@ -1,0 +1,4 @@
+public interface IDispenserObject
+{
+    void SetAdditionalCost(int value);
+}

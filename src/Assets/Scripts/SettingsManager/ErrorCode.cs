@@ -1,0 +1,8 @@
+namespace Cyvatix.Profiles {
+    public enum ErrorCode {
+        none,
+        fieldIsEmpty,
+        profileIsExit,
+        profileDoesNotExit
+    }
+}

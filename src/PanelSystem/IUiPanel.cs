@@ -1,0 +1,4 @@
+namespace Cyvatix.PanelSystem {
+    public interface IUiPanel {
+    }
+}

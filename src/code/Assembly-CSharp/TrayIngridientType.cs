@@ -1,0 +1,5 @@
+public enum TrayIngridientType
+{
+	barTray,
+	JuicerTray
+}
