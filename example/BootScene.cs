@@ -1,5 +1,6 @@
 // Scene 0: the global singletons that live through every scene load, then the main menu.
 using Cyvatix.Audio;
+using Cyvatix.Localization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -13,6 +14,10 @@ public static class BootScene
             "isTrophiesEnabled", Program.Flags.Contains("--trophies"),
             "isCheatEnabled", Program.Flags.Contains("--cheats"));
         Make.Add<UserData>(Make.Object("UserData"));
+        // The initialiser hands the Project to the localization package and then removes its own object.
+        Make.Add<LocalizationManagerInitialiser>(Make.Object("LocalizationManagerInitialiser"),
+            "Project", Resources.Load<Project>("Localization/Project"));
+        Make.Add<LocalizationManager>(Make.Object("LocalizationManager"));
         Make.Add<AudioManager>(Make.Object("AudioManager"));
         Make.Add<LevelsData>(Make.Object("LevelsData"));
         Make.Add<ConfigsData>(Make.Object("ConfigsData"));

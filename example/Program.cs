@@ -18,5 +18,6 @@ public static class Program
     {
         Flags.UnionWith(args);
         Player.RegisterScene(0, "boot", BootScene.Build);
+        Player.RegisterScene(TransitionManager.idSceneLoader, "loader", LoaderScene.Build);
     }
 }

@@ -107,9 +107,9 @@ public class SirenUpgradesManager : LocalSingletonBehaviour<SirenUpgradesManager
                 return;
                         
             StopAllCoroutines();
-            if (!LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.IsClosing("PanelHint"))
+            if (!LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsClosing("PanelHint"))
             {
-                LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.CloseWindow(null, null, "PanelHint", false, true);
+                LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(null, null, "PanelHint", false, true);
                 
                 LocalSingletonBehaviour<TutorialManager>.I.SetArrow();
                 

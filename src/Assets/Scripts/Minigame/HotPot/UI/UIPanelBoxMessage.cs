@@ -21,7 +21,7 @@ public class UIPanelBoxMessage : MonoBehaviour
     public void AcceptButton()
     {
         SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.CloseWindow(OnCloseBoxMessage, null, "PanelShowBox", false);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(OnCloseBoxMessage, null, "PanelShowBox", false);
 
         if (callBack != null)
         {
@@ -32,7 +32,7 @@ public class UIPanelBoxMessage : MonoBehaviour
     public void RefuseButton()
     {
         SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.CloseWindow(OnCloseBoxMessage, null, "PanelShowBox", false);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(OnCloseBoxMessage, null, "PanelShowBox", false);
 
         if (callBack != null)
         {

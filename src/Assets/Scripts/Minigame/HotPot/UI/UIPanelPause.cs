@@ -23,36 +23,36 @@ public class UIPanelPause : MonoBehaviour
     public void OpenGuide()
     {
         SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(null, null, "PanelGuide", false, true, false, GetComponent<HGL.HGL_BaseWindow>().Priority + 1);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelGuide").GetComponent<GuideWindow>().OpenGuideWindow(GlobalSingletonBehaviour<LevelsData>.I.GetLevel(GlobalSingletonBehaviour<TransitionManager>.I.TargetLevel), LocalSingletonBehaviour<GuideGameManager>.I.GetCurrentLevelGuideData(GlobalSingletonBehaviour<LevelsData>.I.GetLevel(GlobalSingletonBehaviour<TransitionManager>.I.TargetLevel).Number));
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, null, "PanelGuide", false, true, false, GetComponent<HGL.HGL_BaseWindow>().Priority + 1);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelGuide").GetComponent<GuideWindow>().OpenGuideWindow(GlobalSingletonBehaviour<LevelsData>.I.GetLevel(GlobalSingletonBehaviour<TransitionManager>.I.TargetLevel), LocalSingletonBehaviour<GuideGameManager>.I.GetCurrentLevelGuideData(GlobalSingletonBehaviour<LevelsData>.I.GetLevel(GlobalSingletonBehaviour<TransitionManager>.I.TargetLevel).Number));
     }
 
     public void UIRestartLevel()
     {
         SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(null, null, "PanelShowBox", false, true, false, GetComponent<HGL.HGL_BaseWindow>().Priority + 1);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>().Init(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt03"), GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt04"), MethodRestartLevel);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, null, "PanelShowBox", false, true, false, GetComponent<HGL.HGL_BaseWindow>().Priority + 1);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>().Init(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt03"), GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt04"), MethodRestartLevel);
     }
 
     public void UIOpenLevels()
     {
         SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(null, null, "PanelShowBox", false, true, false, GetComponent<HGL.HGL_BaseWindow>().Priority + 1);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>().Init(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt05"), GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt06"), MethodOpenLevels);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, null, "PanelShowBox", false, true, false, GetComponent<HGL.HGL_BaseWindow>().Priority + 1);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>().Init(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt05"), GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt06"), MethodOpenLevels);
     }
 
     public void UIOpenMainMenu()
     {
         SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(null, null, "PanelShowBox", false, true, false, GetComponent<HGL.HGL_BaseWindow>().Priority + 1);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>().Init(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt01"), GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt02"), MethodOpenMainMenu);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, null, "PanelShowBox", false, true, false, GetComponent<HGL.HGL_BaseWindow>().Priority + 1);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelShowBox").GetComponent<UIPanelBoxMessage>().Init(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt01"), GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("pause_txt02"), MethodOpenMainMenu);
     }
 
     public void UIOpenSettings()
     {
         SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx("buttonclick"), Cyvatix.Audio.AudioManager.TypesAudioSource.Sfx);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(null, null, "PanelSettings", false, true, false, GetComponent<HGL.HGL_BaseWindow>().Priority + 1);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelSettings").GetComponent<UIPanelSettings>().LoadSettings();
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, null, "PanelSettings", false, true, false, GetComponent<HGL.HGL_BaseWindow>().Priority + 1);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelSettings").GetComponent<UIPanelSettings>().LoadSettings();
     }
 
     /*CallBack PanelBoxMessage*/

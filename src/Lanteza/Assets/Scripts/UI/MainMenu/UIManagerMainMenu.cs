@@ -43,24 +43,24 @@ public class UIManagerGame : LocalSingletonBehaviour<UIManagerGame>
 
         if (LocalSingletonBehaviour<LevelLoopManager>.I.MoneyLevel >= LocalSingletonBehaviour<LevelLoopManager>.I.GetCurrentLevel().Expert)
         {
-            LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelFinishExpert").GetComponent<UIPanelFinish>().Init();
-            LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(OnPanelFinishOpenedExpert, null, "PanelFinishExpert", false);
+            LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelFinishExpert").GetComponent<UIPanelFinish>().Init();
+            LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(OnPanelFinishOpenedExpert, null, "PanelFinishExpert", false);
         }
         else if (LocalSingletonBehaviour<LevelLoopManager>.I.MoneyLevel >= LocalSingletonBehaviour<LevelLoopManager>.I.GetCurrentLevel().Goal)
         {
-            LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelFinishGoal").GetComponent<UIPanelFinish>().Init();
-            LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(OnPanelFinishOpenedGoal, null, "PanelFinishGoal", false);
+            LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelFinishGoal").GetComponent<UIPanelFinish>().Init();
+            LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(OnPanelFinishOpenedGoal, null, "PanelFinishGoal", false);
         }
         else
         {
-            LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelFinishFail").GetComponent<UIPanelFinish>().Init();
-            LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(OnPanelFinishOpenedFail, null, "PanelFinishFail", false);
+            LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelFinishFail").GetComponent<UIPanelFinish>().Init();
+            LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(OnPanelFinishOpenedFail, null, "PanelFinishFail", false);
         }
     }
 
     public System.Collections.IEnumerator WaitForClosePanelHint()
     {
-        while (LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.IsOpenOrOpening("PanelHint"))
+        while (LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpenOrOpening("PanelHint"))
         {
             yield return null;
         }
@@ -70,8 +70,8 @@ public class UIManagerGame : LocalSingletonBehaviour<UIManagerGame>
         System.Action onAfterPanelClose, System.Action onBeforePanelClose, Vector3 position,
         bool canClickClose = false, bool timeClose = false, float delayClose = 1f)
     {
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelHint").GetComponent<UIPanelHint>().Init(text, buttonExist, onAfterPanelClose, onBeforePanelClose, position, canClickClose, timeClose, delayClose);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(null, onAfterPanelOpen, "PanelHint", false, false, false, 0);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelHint").GetComponent<UIPanelHint>().Init(text, buttonExist, onAfterPanelClose, onBeforePanelClose, position, canClickClose, timeClose, delayClose);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, onAfterPanelOpen, "PanelHint", false, false, false, 0);
         LocalSingletonBehaviour<TutorialManager>.I.UpdateSiblingIndexArrow();
     }
 
@@ -79,25 +79,25 @@ public class UIManagerGame : LocalSingletonBehaviour<UIManagerGame>
         System.Action onAfterPanelClose, System.Action onBeforePanelClose,
         bool canClickClose = false, bool timeClose = false, float delayClose = 1f)
     {
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelHint").GetComponent<UIPanelHint>().Init(text, buttonExist, onAfterPanelClose, onBeforePanelClose, Vector3.zero, canClickClose, timeClose, delayClose);
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(null, onAfterPanelOpen, "PanelHint", false, false, false, 1);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelHint").GetComponent<UIPanelHint>().Init(text, buttonExist, onAfterPanelClose, onBeforePanelClose, Vector3.zero, canClickClose, timeClose, delayClose);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, onAfterPanelOpen, "PanelHint", false, false, false, 1);
         LocalSingletonBehaviour<TutorialManager>.I.UpdateSiblingIndexArrow();
     }
 
     public void MovePanelHint(Vector3 offset)
     {
-        RectTransform panelHint = LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelHint").GetComponent<UIPanelHint>().GetComponent<RectTransform>();
+        RectTransform panelHint = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelHint").GetComponent<UIPanelHint>().GetComponent<RectTransform>();
         panelHint.position += offset;
     }
 
     public void ClosePanelHint()
     {
-        LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.CloseWindow(null, null, "PanelHint", false);
+        LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(null, null, "PanelHint", false);
     }
 
     public Vector3 GetSizePanelHint()
     {
-        UIPanelHint panelHint = LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.GetWindow("PanelHint").GetComponent<UIPanelHint>();
+        UIPanelHint panelHint = LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.GetWindow("PanelHint").GetComponent<UIPanelHint>();
 
         return new Vector3(panelHint.GetComponent<RectTransform>().sizeDelta.x * 0.75f, 0, panelHint.GetComponent<RectTransform>().sizeDelta.y * 0.75f);
     }
@@ -126,13 +126,13 @@ public class UIManagerGame : LocalSingletonBehaviour<UIManagerGame>
 
         if (value)
         {
-            LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.OpenWindow(null, null, "PanelPause", false);
+            LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.OpenWindow(null, null, "PanelPause", false);
             LocalSingletonBehaviour<LevelLoopManager>.I.IsPause = true;
             SingletonGlobal<Cyvatix.Audio.AudioManager>.Instance.PauseSFX();
         }
         else
         {
-            LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.CloseWindow(null, null, "PanelPause", false);
+            LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(null, null, "PanelPause", false);
             LocalSingletonBehaviour<LevelLoopManager>.I.IsPause = false;
         }
     }

@@ -61,21 +61,21 @@ public abstract class TutorialImplementation : MonoBehaviour, ITutorialImplement
 
 		NotificationCenter.DefaultCenter().PostNotification(this, "SetActiveAllObjects", true);
 		NotificationCenter.DefaultCenter().PostNotification(this, "OnTutorialEnd");
-		if (!LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.IsOpen("PanelHint")) {
-			if (LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.IsOpening("PanelHint"))
+		if (!LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpen("PanelHint")) {
+			if (LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpening("PanelHint"))
 				StartCoroutine(DelayClosePanelHint());
 		}
 		else {
-			LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.CloseWindow(null, null, "PanelHint", false, false);
+			LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(null, null, "PanelHint", false, false);
 		}
 		for (int i = 0; i < colliders.Length; i++)
 			colliders[i].enabled = true;
 	}
 
 	private IEnumerator DelayClosePanelHint() {
-		while(LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.IsOpening("PanelHint"))
+		while(LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.IsOpening("PanelHint"))
 			yield return null;
-		LocalSingletonBehaviour<HGL.HGL_WindowManager>.I.CloseWindow(null, null, "PanelHint", false, false);
+		LocalSingletonBehaviour<RENDATIA.RENDATIA_WindowManager>.I.CloseWindow(null, null, "PanelHint", false, false);
     }
 
     /// <summary>

@@ -1,0 +1,7 @@
+namespace Cyvatix.Localization {
+    public enum ResourceType {
+        TEXT,
+        TEXTURE,
+        AUDIO
+    }
+}
