@@ -12,6 +12,7 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 	private const string KEY_UPGRADES_COST = "upgradesCost";
 	private const string KEY_PIASTERS = "piasters";
 	private const string KEY_ARTIFACTS = "artifacts";
+	private const string KEY_ACHIEVMENTS = "achievments";
 	private const string KEY_TUTORIAL_TURN_OFF = "tutorialTurnOff";
 	private const string KEY_CHEAT_MONEY = "cheatMoney";
 	private const string KEY_VOLUME_SOUND = "volumeSound";
@@ -322,6 +323,30 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 	public void SaveArtifact(string key, int level)
 	{
 		GetData<Dictionary<string, int>>(KEY_ARTIFACTS)[key] = level;
+		SaveCurrentProfile();
+	}
+
+	#endregion
+
+	#region Achievments
+
+	// In the order of names; an achievement never saved starts without progress.
+	public List<Achievment> GetAchievments(string[] names)
+	{
+		Dictionary<string, List<int>> saved = GetData<Dictionary<string, List<int>>>(KEY_ACHIEVMENTS);
+		List<Achievment> achievments = new List<Achievment>();
+		foreach (string name in names)
+		{
+			List<int> progress;
+			saved.TryGetValue(name, out progress);
+			achievments.Add(AchievementManager.CreateAchievment(name, progress != null ? new List<int>(progress) : new List<int>()));
+		}
+		return achievments;
+	}
+
+	public void SaveAchievment(Achievment achievment)
+	{
+		GetData<Dictionary<string, List<int>>>(KEY_ACHIEVMENTS)[achievment.Name] = new List<int>(achievment.Progress);
 		SaveCurrentProfile();
 	}
 

@@ -226,7 +226,7 @@ public abstract class ClientController : RootObject
         LocalSingletonBehaviour<EffectsManager>.I.DropCoin(this,value);
     }
 
-    protected void UpdateMood(int delta, bool IsTime)
+    protected void UpdateMood(int delta, bool IsTime = false)
     {
         if (CurrentClient == null)
         {

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -8,8 +9,30 @@ public class EffectsManager : LocalSingletonBehaviour<EffectsManager>
     [SerializeField] private Image fadeImage;
     [SerializeField] private float fadeDuration = 0.5f;
 
+    // Pool indexes of the coin a client drops and of the money shown above a client who paid.
+    [SerializeField] private int coinIndex;
+    [SerializeField] private int successIndex;
+
     private Coroutine fade;
     private bool isFading;
+
+    private GameObject canvasUI;
+    // Coins from their drop until they are taken or gone; the success elements the pool has given.
+    private readonly List<DropObject> drops = new List<DropObject>();
+    private readonly List<GameObject> successElements = new List<GameObject>();
+
+    // The scene's UI canvas, parent of the flying UI elements.
+    public GameObject CanvasUI
+    {
+        get
+        {
+            if (canvasUI == null)
+            {
+                canvasUI = GameObject.Find("CanvasUI");
+            }
+            return canvasUI;
+        }
+    }
 
     // Covers the screen at once.
     public void StartForceIn()
@@ -35,13 +58,71 @@ public class EffectsManager : LocalSingletonBehaviour<EffectsManager>
         return WaitForEndEffects(true);
     }
 
-    // withLevelEffects: also wait for the level's own effects (menus, map and shop have none).
+    // withLevelEffects: also wait for the level's effects in motion (menus, map and shop have none).
     public IEnumerator WaitForEndEffects(bool withLevelEffects)
     {
-        while (isFading)
+        while (isFading || (withLevelEffects && EffectsIsExist(false)))
         {
             yield return null;
         }
+    }
+
+    // The money earned, flying up from the client.
+    public void SuccessOrder(ClientController client, int money)
+    {
+        GameObject element = LocalSingletonBehaviour<ObjectPool>.I.GetItem(successIndex, CanvasUI.transform);
+        element.transform.position = client.SuccessTipPoint.transform.position;
+        element.GetComponent<UISuccessClientElement>().Init(money);
+        if (!successElements.Contains(element))
+        {
+            successElements.Add(element);
+        }
+    }
+
+    // Tips by the client's mood.
+    public void DropCoin(ClientController client)
+    {
+        CoinObject coin = GetCoin(client);
+        coin.Init(client.PointDrop.transform.position, client.CurrentClient);
+        coin.StartMoveToPointDrop();
+    }
+
+    public void DropCoin(ClientController client, int value)
+    {
+        CoinObject coin = GetCoin(client);
+        coin.Init(client.PointDrop.transform.position, value);
+        coin.StartMoveToPointDrop();
+    }
+
+    public void RemoveMeFromDrop(GameObject drop)
+    {
+        drops.Remove(drop.GetComponent<DropObject>());
+    }
+
+    // Achievements are saved as they progress; the level shows nothing more of them.
+    public void ShowAchievments()
+    {
+    }
+
+    // withLyingDrops: also count the coins that lie waiting to be taken, not only those falling or flying.
+    public bool EffectsIsExist(bool withLyingDrops)
+    {
+        return successElements.Exists(element => element.activeSelf) ||
+            drops.Exists(drop => withLyingDrops || !IsLying(drop));
+    }
+
+    private CoinObject GetCoin(ClientController client)
+    {
+        CoinObject coin = LocalSingletonBehaviour<ObjectPool>.I.GetItem(coinIndex).GetComponent<CoinObject>();
+        coin.transform.position = client.transform.position;
+        drops.Add(coin);
+        return coin;
+    }
+
+    // A drop lies once it has landed and can be taken (its collider is on until it is taken).
+    private static bool IsLying(DropObject drop)
+    {
+        return drop.IsAppear && drop.GetComponent<Collider>().enabled;
     }
 
     private void StartFade(float targetAlpha)
