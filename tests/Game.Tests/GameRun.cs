@@ -16,8 +16,10 @@ public sealed class GameRun : IDisposable
 
     public string PlayWith(string[] flags, params string[] commands) => Run("Example.dll", flags, commands);
 
-    // Runs a probe scenario (ProbeHost) in the game's world until it ends.
-    public string Probe(string scenario) => Run("Game.Tests.dll", new[] { scenario }, new[] { "wait 60" });
+    // Runs a probe scenario (ProbeHost) in the game's world: until it ends, or, given commands, followed by them.
+    public string Probe(string scenario, params string[] commands) => commands.Length == 0
+        ? Run("Game.Tests.dll", new[] { scenario, ProbeHost.QuitWhenDone }, new[] { "wait 60" })
+        : Run("Game.Tests.dll", new[] { scenario }, commands);
 
     private string Run(string program, string[] arguments, string[] commands)
     {
