@@ -61,4 +61,23 @@ public static class Common
         Make.Button(window, "ButtonOk", settings.UIOk);
         return settings;
     }
+
+    // "PanelPause" (UIPanelPause) with Continue, and the guide window it opens; its questions and settings need
+    // BoxMessage and Settings in the scene.
+    public static UIPanelPause Pause(GameObject canvas)
+    {
+        GameObject window = Window(canvas, "PanelPause", 4);
+        var pause = window.AddComponent<UIPanelPause>();
+        Make.Add<NewContine>(Make.Button(window, "ButtonContinue").gameObject);
+        Make.Button(window, "ButtonRestart", pause.UIRestartLevel);
+        Make.Button(window, "ButtonLevels", pause.UIOpenLevels);
+        Make.Button(window, "ButtonMainMenu", pause.UIOpenMainMenu);
+        Make.Button(window, "ButtonSettings", pause.UIOpenSettings);
+        Make.Button(window, "ButtonGuide", pause.OpenGuide);
+        GameObject guide = Window(canvas, "PanelGuide", 5);
+        Make.Add<GuideWindow>(guide, "textGuide", Make.Text(guide, "TextGuide"));
+        Make.Button(guide, "ButtonClose", () => RENDATIA_WindowManager.I.CloseWindow(null, null, "PanelGuide"));
+        Make.Add<GuideGameManager>(Make.Object("GuideGameManager"));
+        return pause;
+    }
 }

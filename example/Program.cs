@@ -19,5 +19,23 @@ public static class Program
         Flags.UnionWith(args);
         Player.RegisterScene(0, "boot", BootScene.Build);
         Player.RegisterScene(TransitionManager.idSceneLoader, "loader", LoaderScene.Build);
+        Player.RegisterScene(TransitionManager.idSceneMainMenu, "mainMenu", MainMenuScene.Build);
+        Player.RegisterScene(TransitionManager.idSceneTrophyScreen, "trophies", MainMenuScene.Empty);
+        Player.RegisterScene(TransitionManager.idSceneConcepts, "concepts", MainMenuScene.Empty);
+        Player.RegisterScene(TransitionManager.idSceneSoundtrack, "soundtrack", MainMenuScene.Empty);
+        Player.RegisterScene(TransitionManager.idSceneGuides, "guides", MainMenuScene.Empty);
+        Player.RegisterScene(TransitionManager.idSceneMetaMap, "metaMap", MetaMapScene.Build);
+        Player.RegisterScene(TransitionManager.idSceneShopWorld01, "shopWorld01", ShopScene.Build);
+        Player.RegisterScene(TransitionManager.idSceneShopWorld02, "shopWorld02", ShopScene.Build);
+        Player.RegisterScene(TransitionManager.idSceneShopWorld03, "shopWorld03", ShopScene.Build);
+        Player.RegisterScene(TransitionManager.idSceneGameWorld01, "gameWorld01", GameScene.Build);
+        Player.RegisterScene(TransitionManager.idSceneGameWorld02, "gameWorld02", GameScene.Build);
+        Player.RegisterScene(TransitionManager.idSceneGameWorld03, "gameWorld03", GameScene.Build);
+        Player.RegisterScene(TransitionManager.idColl_Word, "gameWorld04", GameScene.Build);
+        for (int comics = 1; comics <= 10; comics++)
+        {
+            int number = comics;
+            Player.RegisterScene(TransitionManager.idSceneComics1 + comics - 1, "comics" + comics, () => ComicsScene.Build(number));
+        }
     }
 }

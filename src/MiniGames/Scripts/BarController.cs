@@ -81,6 +81,7 @@ public class BarController : ObjectController, IUpgradeObject
 		this.barSpeedUpgrade = Mathf.Clamp(LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Bar1Speed"), 1, 100);
 		this.SetTimeMultiplier(Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(string.Format("{0}_{1}", "Bar1Speed", this.barSpeedUpgrade), "TimeMultiplier")));
 		this.readyOrders = new List<Ingredient>();
+		this.BarPlates.ForEach(plate => plate.Init());
 		NotificationCenter.DefaultCenter().AddObserver(this, "OnBarOrder");
 		NotificationCenter.DefaultCenter().AddObserver(this, "OnCleanAllPointers");
 		base.StartCoroutine(this.Worker());

@@ -52,7 +52,7 @@ public class AdditionalTableController : ObjectController, IUpgradeObject
         string name = upgradeValue.Name;
         if (name == "AddTraiesNum")
         {
-            SetTraies(upgradeValue.Value);
+            SetTraies(upgradeValue.Value + 1);
         }
     }
     public GameObject GetArrowPoint() => pointArrow;

@@ -172,5 +172,9 @@ public class UILevelSelection : MonoBehaviour
                 }
             }
         }
+        UIPanelLevel panelLevel = RENDATIA.RENDATIA_WindowManager.I.GetWindow("PanelStart").GetComponent<UIPanelLevel>();
+        panelLevel.DoInit(TargetLevel, LevelInfo.Level.Goal, LevelInfo.Level.Expert, LevelInfo.DumpLevel.Scores, task1, task2);
+        panelLevel.Init();
+        RENDATIA.RENDATIA_WindowManager.I.OpenWindow(null, null, "PanelStart", false, true);
     }
 }
