@@ -22,6 +22,7 @@ public static class BootScene
         Make.Add<LevelsData>(Make.Object("LevelsData"));
         Make.Add<ConfigsData>(Make.Object("ConfigsData"));
         Make.Add<TransitionManager>(Make.Object("TransitionManager"));
+        Make.Add<CheatManager>(Make.Object("CheatManager"));
         Make.Add<BootLoader>(Make.Object("Boot"));
     }
 }

@@ -25,7 +25,7 @@ public static class GameScene
         LevelLoopManager loop = Common.LevelLoop();
         Make.Set(loop, "expertEffects", new[] { Make.Add<ParticleSystem>(Make.Object("ExpertEffect", loop.gameObject)) });
         var effects = Object.FindObjectOfType<EffectsManager>();
-        Make.Set(effects, "coinIndex", 1, "successIndex", 2);
+        Make.Set(effects, "coinIndex", 1, "successIndex", 2, "comboIndex", 13);
         Make.Add<ObjectPool>(Make.Object("ObjectPool"), "prefabs", PoolPrefabs());
 
         // The restaurant: stations, the waiter and the tables.
@@ -43,6 +43,7 @@ public static class GameScene
         List<TableClientController> clients = Enumerable.Range(1, Tables).Select(i => Table(tablesRoot, i)).ToList();
         List<ClientTable> tables = clients.Select(client => client.MainParent.GetComponent<ClientTable>()).ToList();
         Make.Object("PointTask", clients[0].GetComponentInChildren<BubbleController>().gameObject);
+        PhotoZone(restaurant);
         Make.Add<EnvironmentManager>(Make.Object("EnvironmentManager"), "environmentObjects", new List<EnvironmentObject>());
 
         // The HUD: day, target and tasks, the money icon (coins fly to it), piasters, clients to come, inventory.
@@ -103,6 +104,7 @@ public static class GameScene
             "levelLoopManager", loop,
             "effectsManager", effects,
             "CharacterSpriteController", character,
+            "DogController", upgrades.GetComponentInChildren<DogController>(),
             "ingredientsTable", upgrades.GetComponentInChildren<IngredientsTableController>(),
             "additionalTable", upgrades.GetComponentInChildren<AdditionalTableController>());
         Make.Add<QueueManager>(Make.Object("QueueManager"), "agentController", agent);
@@ -113,7 +115,9 @@ public static class GameScene
         Make.Add<ComboManager>(Make.Object("ComboManager"));
         Make.Add<BonusTaskManager>(Make.Object("BonusTaskManager"));
         Make.Add<AchievementManager>(Make.Object("AchievementManager"));
-        var siren = Make.Add<SirenUpgradesManager>(Make.Object("SirenUpgradesManager"), "bar", upgrades.GetComponentInChildren<BarController>());
+        Make.Add<PlayerEmulator>(Make.Object("PlayerEmulator"));
+        var siren = Make.Add<SirenUpgradesManager>(Make.Object("SirenUpgradesManager"), "bar", upgrades.GetComponentInChildren<BarController>(),
+            "saucesStand", upgrades.transform.Find("Sauces1"), "breadStand", upgrades.transform.Find("Bread1"));
         FruitbinController[] fruitbins = upgrades.GetComponentsInChildren<FruitbinController>();
         Make.Set(siren, fruitbins.SelectMany((fruitbin, i) => new object[] { "fruitbin" + (i + 1), fruitbin }).ToArray());
         Make.Set(siren, tables.SelectMany((table, i) => new object[] { $"table{i + 1:00}", table }).ToArray());
@@ -148,6 +152,16 @@ public static class GameScene
         var clientTable = Make.Add<ClientTable>(table, "nameObject", "Table" + index, "target", target.transform, "clientController", controller);
         Make.Set(controller, "clientTable", clientTable);
         return controller;
+    }
+
+    // The photo zone: the waiter walks to it; nothing seats a client at it.
+    private static void PhotoZone(GameObject restaurant)
+    {
+        GameObject zone = Make.Object("PhotoZone", restaurant);
+        zone.transform.localPosition = new Vector3(-700f, 0f, 300f);
+        GameObject target = Make.Object("Target", zone);
+        target.transform.localPosition = new Vector3(80f, 0f, 0f);
+        Make.Add<PhotoZone>(zone, "nameObject", "PhotoZone", "target", target.transform, "spriteRenderer", Make.Add<SpriteRenderer>(zone));
     }
 
     private static BubbleController Bubble(GameObject client)
@@ -229,7 +243,7 @@ public static class GameScene
         {
             return poolPrefabs;
         }
-        poolPrefabs = new GameObject[13];
+        poolPrefabs = new GameObject[14];
         poolPrefabs[0] = Player.CreatePrefab("Pointer");
         Make.Add<SpriteRenderer>(poolPrefabs[0]);
 
@@ -267,6 +281,12 @@ public static class GameScene
         GameObject dessert = poolPrefabs[12] = Player.CreatePrefab("DessertIndicator");
         SpriteRenderer icon = Make.Add<SpriteRenderer>(Make.Object("Icon", dessert));
         Make.Add<DessertIndicator>(dessert, "icon", icon);
+
+        GameObject combo = poolPrefabs[13] = Player.CreatePrefab("ComboElement");
+        TextMeshProUGUI comboText = Make.Text(combo, "Text");
+        Make.Add<CanvasGroup>(combo);
+        Make.Add<UIElementFlying>(combo);
+        Make.Add<UIComboElement>(combo, "textCombo", comboText);
         return poolPrefabs;
     }
 

@@ -18,6 +18,10 @@ public static class Program
     {
         Flags.UnionWith(args);
         Player.RegisterScene(0, "boot", BootScene.Build);
+        if (Flags.Contains("--panels"))
+        {
+            Player.RegisterScene(0, "panels", PanelsExample.Build);
+        }
         Player.RegisterScene(TransitionManager.idSceneLoader, "loader", LoaderScene.Build);
         Player.RegisterScene(TransitionManager.idSceneMainMenu, "mainMenu", MainMenuScene.Build);
         Player.RegisterScene(TransitionManager.idSceneTrophyScreen, "trophies", MainMenuScene.Empty);

@@ -3,12 +3,15 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.Rendering;
 using UnityEngine.UI;
 
 public static class Stations
 {
-    // The stations stand in a row at the bottom of the room; the tables are above them.
+    // The stations stand in a row at the bottom of the room, some in a row behind it; the tables are above them.
     private const float Row = -300f;
+    private const float BackRow = -450f;
 
     private static readonly HashSet<int> registeredWorlds = new HashSet<int>();
     private static bool progressBarsRegistered;
@@ -31,6 +34,11 @@ public static class Stations
             KitchenStove(root),
             Bar(root),
             AdditionalTable(root),
+            Make.Add<FreezerController>(At("Freezer", root, -300f, BackRow), "nameObject", "Freezer", "spawn", true),
+            Make.Add<StandController>(At("Sauces1", root, 0f, BackRow), "nameObject", "Sauces1"),
+            Make.Add<StandController>(At("Bread1", root, 200f, BackRow), "nameObject", "Bread1"),
+            Firework(root),
+            Dog(root),
         };
         Trashbin(root);
         return Make.Add<UpgradesManager>(root, "upgradeObjects", controllers);
@@ -153,7 +161,6 @@ public static class Stations
     private static BarController Bar(GameObject root)
     {
         GameObject bar = At("Bar", root, 300f, Row);
-        Make.Add<BoxCollider>(bar);
         GameObject plate = At("Plate01", bar, -60f, 0f);
         var barPlate = Make.Add<BarPlate>(plate, "nameObject", "Plate01", "target", Target(plate), "ingredientValue", 1000);
         var trays = new List<TrayObject>
@@ -161,15 +168,63 @@ public static class Stations
             Tray(bar, "BarTray01", 10f, true),
             Tray(bar, "BarTray02", 60f, true),
         };
+        John(bar);
+        GameObject bartender = At("Bartender", bar, 0f, -60f);
+        Make.Add<BartenderController>(bartender, "anim", Make.Add<Animator>(bartender), "ingredientLeft", new List<int>());
         return Make.Add<BarController>(bar,
             "barTraies", trays,
             "progressBar", Make.Add<Slider>(Make.Object("ProgressBar", bar, false)),
             "BarPlates", new List<BarPlate> { barPlate },
             "offsetProgressBar", 60f,
+            "offsetDessertOrder", new Vector2(0f, 60f),
             "pointArrow", At("PointArrow", bar, 0f, 100f),
             "_dessertIndicatorParent", Make.Object("DessertIndicators", bar).transform,
             "_grillEffect", Make.Object("GrillEffect", bar, false),
             "_dessertEffect", Make.Object("DessertEffect", bar, false));
+    }
+
+    // John makes a dessert of the fruit brought to him and orders it from the bar; the bar switches off his collider
+    // while it cooks.
+    private static void John(GameObject bar)
+    {
+        GameObject john = At("John", bar, 130f, 0f);
+        Make.Add<BoxCollider>(john);
+        At("PointJohn", john, 0f, 100f);
+        Make.Add<JohnController>(john,
+            "nameObject", "John",
+            "target", Target(john),
+            "requiredValues", new List<int> { 1, 2, 3 },
+            "addedValue", 1000000);
+    }
+
+    // The firework (key Firework1): the controller shows its view and puts the prefab of its level in place.
+    private static FireworkController Firework(GameObject root)
+    {
+        GameObject firework = At("Firework1", root, 650f, 150f);
+        return Make.Add<FireworkController>(firework, "nameObject", "Firework1", "anim", Make.Add<Animator>(Make.Object("View", firework, false)));
+    }
+
+    // The dog (key Dog1) fetches dropped coins and carries cooked dishes from the burners to the additional table;
+    // its view follows it and shows what it carries. It goes home between errands.
+    private static DogController Dog(GameObject root)
+    {
+        GameObject dog = At("Dog1", root, 550f, -150f);
+        GameObject view = Make.Object("DogView", dog);
+        GameObject carried = Make.Object("Carried", view, false);
+        var sprite = Make.Add<DogSpriteController>(view,
+            "sortingGroup", Make.Add<SortingGroup>(view),
+            "listIngredient", new List<Ingredient>(),
+            "agent", dog.transform,
+            "anim", Make.Add<Animator>(view),
+            "_inventory", carried,
+            "_ingridientSprite", Make.Add<SpriteRenderer>(carried));
+        return Make.Add<DogController>(dog,
+            "nameObject", "Dog1",
+            "dogSpriteController", sprite,
+            "agent", Make.Add<NavMeshAgent>(dog),
+            "pointHome", At("DogHome", root, 550f, -150f).transform,
+            "baseSpeed", 500f,
+            "removeValues", new List<int>());
     }
 
     // Trays to put dishes down and take them again (one, two with AddTraiesNum).
@@ -187,36 +242,114 @@ public static class Stations
         Make.Add<TrashbinObject>(bin, "nameObject", "Trashbin", "target", Target(bin));
     }
 
-    // The progress bars UIManagerGame gives the stations (a Slider whose "Fill" image the burner colours), and
+    // The progress bars UIManagerGame gives the stations: a Slider whose "Fill" image the burner colours; the freezer's
+    // pictures of its progress with the icon of the juice it makes; the firework's filling image. And
     // World{nn}/Objects/...: the prefabs the controllers load, once per world.
     private static void RegisterPrefabs(int world)
     {
         if (!progressBarsRegistered)
         {
             progressBarsRegistered = true;
-            foreach (string name in new[] { "BurnerProgressBar", "BlenderProgressBar", "FreezerProgressBar", "FireworkProgressBar" })
+            foreach (string name in new[] { "BurnerProgressBar", "BlenderProgressBar" })
             {
                 GameObject bar = Make.Prefab("Common/UI/Prefabs/" + name, name);
                 Make.Image(bar, "Fill");
                 Make.Add<Slider>(bar);
             }
+            GameObject freezerBar = Make.Prefab("Common/UI/Prefabs/FreezerProgressBar", "FreezerProgressBar");
+            Make.Image(freezerBar, "Icon");
+            Make.Add<Image>(freezerBar);
+            Make.Add<SpriteProgressBarController>(freezerBar,
+                "sprites", Enumerable.Range(0, 5).Select(i => Make.Sprite("Common/UI/Sprites/FreezerProgress/freezer_progress" + i)).ToArray());
+            GameObject fireworkBar = Make.Prefab("Common/UI/Prefabs/FireworkProgressBar", "FireworkProgressBar");
+            Make.Image(fireworkBar, "Fill");
+            Make.Add<Image>(fireworkBar);
         }
         if (!registeredWorlds.Add(world))
         {
             return;
         }
-        for (int k = 1; k <= 3; k++)
+        for (int upgrade = 1; upgrade <= 2; upgrade++)
         {
-            for (int upgrade = 1; upgrade <= 2; upgrade++)
+            for (int k = 1; k <= 3; k++)
             {
-                string name = $"Fruitbin{k}_{upgrade}";
-                GameObject prefab = Make.Prefab($"World{world:00}/Objects/Fruitbin{k}/Prefabs/{name}", name);
+                GameObject prefab = Prefab(world, "Fruitbin" + k, $"Fruitbin{k}_{upgrade}");
                 Make.Add<FruitbinObject>(prefab,
                     "nameObject", "Fruitbin" + k,
                     "target", Target(prefab),
                     "ingredientValue", k,
                     "upgradeValue", upgrade);
             }
+            Stand(Prefab(world, "Sauces1", "Sauces1_" + upgrade), "SaucePipe", 10000);
+            Stand(Prefab(world, "Bread1", "Bread1_" + upgrade), "BreadPipe", 100000);
         }
+        for (int upgrade = 1; upgrade <= 3; upgrade++)
+        {
+            GameObject firework = Prefab(world, "Firework1", "Firework1_" + upgrade);
+            Make.Add<FireworkObject>(firework,
+                "nameObject", "Firework1",
+                "target", Target(firework),
+                "effectFilled", Make.Object("EffectFilled", firework, false),
+                "pointBar", At("PointBar", firework, 0f, 100f));
+        }
+        // Freezer_{Freezer1}{Freezer2}, and under "Freezer {Freezer1}{Freezer2}" for the shop's preview.
+        for (int second = 0; second <= 2; second++)
+        {
+            for (int first = 1; first <= 2; first++)
+            {
+                foreach (string separator in new[] { "_", " " })
+                {
+                    GameObject prefab = Prefab(world, "Freezer", $"Freezer{separator}{first}{second}");
+                    Freezer(prefab, "Freezer lvl " + first, first, 0f);
+                    if (second > 0)
+                    {
+                        Freezer(prefab, "Freezer2 lvl " + second, second, 80f);
+                    }
+                }
+            }
+        }
+    }
+
+    private static GameObject Prefab(int world, string folder, string name)
+    {
+        return Make.Prefab($"World{world:00}/Objects/{folder}/Prefabs/{name}", name);
+    }
+
+    // A stand's three pipes, off until the stand turns on as many as its ...Ingredients key: pipe k gives sauce or bread
+    // k (k × unit) and adds it to a dish in hand that has none of its kind yet.
+    private static void Stand(GameObject stand, string pipeName, int unit)
+    {
+        var pipes = new List<GameObject>();
+        for (int k = 1; k <= 3; k++)
+        {
+            int value = k * unit;
+            GameObject pipe = At(pipeName + k, stand, (k - 2) * 50f, 0f, false);
+            Make.Add<DispenserObject>(pipe,
+                "nameObject", pipe.name,
+                "target", Target(pipe),
+                "ingredientValue", value,
+                "canCombine", true,
+                "requiredValues", GameConst.ingredientIds.Values.Select(dish => dish.Value)
+                    .Where(dish => dish > 0 && dish / unit % 10 == 0 && GameConst.GetIngredientWithValue(dish + value) != null).ToList(),
+                "removeValues", new List<int>());
+            pipes.Add(pipe);
+        }
+        Make.Add<StandObject>(stand, "pipes", pipes, "useClose", false);
+    }
+
+    // A freezer of a level (Freezer1_{level}.WorkDuration) adds ice to a juice.
+    private static void Freezer(GameObject prefab, string name, int upgrade, float x)
+    {
+        GameObject freezer = At(name, prefab, x, 0f);
+        Make.Add<FreezerObject>(freezer,
+            "nameObject", name,
+            "target", Target(freezer),
+            "anim", Make.Add<Animator>(Make.Object("View", freezer)),
+            "pointProgressBar", At("PointProgressBar", freezer, 0f, 60f),
+            "upgradeValue", upgrade,
+            "requiredValues", new List<int> { 11, 12, 13 },
+            "addedValue", 100,
+            "spriteId", "Ice",
+            "viewValues", new List<int> { 11, 12, 13 });
     }
 }

@@ -220,7 +220,7 @@ public class BlenderObject : CookingObject, INotificationCallback
 
 	public override void FailedCallback()
 	{
-		NotificationCenter.DefaultCenter().PostNotification(this, "JuiceReady", this.ingredient);
+		NotificationCenter.DefaultCenter().PostNotification(this, "JuiceReady", new object[] { this.ingredient, this.tray });
 		this.progressBar.gameObject.SetActive(false);
 		this.IsWorking = false;
 		this.anim.SetBool("working", false);

@@ -368,6 +368,7 @@ public abstract class ClientController : RootObject
 
     public void Kick()
     {
+        StopAllCoroutines();
         completeOrders.Clear();
         bubble.Clean();
         ClearSpriteRenderer();

@@ -9,9 +9,10 @@ public class EffectsManager : LocalSingletonBehaviour<EffectsManager>
     [SerializeField] private Image fadeImage;
     [SerializeField] private float fadeDuration = 0.5f;
 
-    // Pool indexes of the coin a client drops and of the money shown above a client who paid.
+    // Pool indexes of the coin a client drops, of the money shown above a client who paid and of the combo shown.
     [SerializeField] private int coinIndex;
     [SerializeField] private int successIndex;
+    [SerializeField] private int comboIndex;
 
     private Coroutine fade;
     private bool isFading;
@@ -32,6 +33,20 @@ public class EffectsManager : LocalSingletonBehaviour<EffectsManager>
             }
             return canvasUI;
         }
+    }
+
+    public override void DoAwake()
+    {
+        NotificationCenter.DefaultCenter().AddObserver(this, "SuccessCombo");
+    }
+
+    // The same action again: the combo flies up from where it was done.
+    private void SuccessCombo(Notification notification)
+    {
+        var data = (DataCombo)notification.data;
+        GameObject element = LocalSingletonBehaviour<ObjectPool>.I.GetItem(comboIndex, CanvasUI.transform);
+        element.transform.position = data.Position;
+        element.GetComponent<UIComboElement>().Init(data.ValueCombo);
     }
 
     // Covers the screen at once.

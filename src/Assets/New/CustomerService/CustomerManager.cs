@@ -136,7 +136,6 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
 
     public void KillAllCustomers()
     {
-        clientsQueue.Clear();
         int clientsCount = clients.Count;
         for (int i = 0; i < clientsCount; i++)
             clients[i].Kick();

@@ -14,6 +14,7 @@ public class JohnController : CookingObject, INotificationCallback
     protected override void Awake()
     {
         NotificationCenter.DefaultCenter().AddObserver(this, "OnCleanAllPointers");
+        NotificationCenter.DefaultCenter().AddObserver(this, "OnBarStartCooking");
 
         _fruits = new System.Collections.Generic.List<int>()
         {
