@@ -95,11 +95,7 @@ public static class GameScene
         Common.BoxMessage(canvas);
 
         // The level's managers.
-        var tutorial = Make.Add<TutorialManager>(Make.Object("TutorialManager"), "ArrowTutorial", arrow, "colTutor", new Collider[0]);
-        Button tutorialButton = Make.Button(canvas, "ButtonTutorial");
-        tutorialButton.gameObject.SetActive(false);
-        tutorialButton.onClick.AddListener(() => tutorial.StopTutorialsImplementation(tutorialButton.gameObject));
-        Make.Set(tutorial, "TutorialButton", tutorialButton.gameObject);
+        Tutorials.Manager(canvas, restaurant, arrow, hint);
         Make.Add<LevelInitManager>(Make.Object("LevelInitManager"),
             "levelLoopManager", loop,
             "effectsManager", effects,

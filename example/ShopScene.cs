@@ -178,10 +178,7 @@ public static class ShopScene
         arrow.SetActive(false);
         Make.Add<TutorialManager>(Make.Object("TutorialManager"),
             "colTutor", colliders, "TutorialButton", Make.Object("TutorialButton", canvas, false), "ArrowTutorial", arrow);
-        if (Resources.Load<GameObject>("TutorialImplementations/TutorialImplementShop") == null)
-        {
-            Make.Prefab("TutorialImplementations/TutorialImplementShop", "TutorialImplementShop").AddComponent<TutorialImplementationShop>();
-        }
+        Tutorials.Register();
 
         Common.Pause(canvas);
         Common.BoxMessage(canvas);

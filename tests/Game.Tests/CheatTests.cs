@@ -6,11 +6,12 @@ using Xunit;
 
 public class CheatTests
 {
-    // The profile "Ann" with levels 1 and 2 passed ($80 in world 1): the map opens on level 3.
+    // The profile "Ann", tips off, with levels 1 and 2 passed ($80 in world 1): the map opens on level 3.
     public static IEnumerator TwoLevels()
     {
         ConfigsData.I.LoadConfigs();
         UserData.I.DoInit("Ann");
+        UserData.I.DisableTips = true;
         LevelsData.I.LoadLevels();
         while (!LevelsData.I.IsLoaded)
         {
@@ -36,10 +37,11 @@ public class CheatTests
     public static readonly string[] ToLevel3 =
         [.. ToMap, "click Canvas/PanelStart/ButtonPlay", "wait 2", "click ButtonStart", "wait 2", "click Canvas/PanelStart/ButtonStart"];
 
-    // A new player, "Ann", through the map and the first comic to level 1's start window.
+    // A new player, "Ann", with tips off, through the map and the first comic to level 1's start window.
     private static readonly string[] ToLevel1 =
     {
-        "wait 1", "type InputName Ann", "click Canvas/PanelCreatingProfile/ButtonOk", "wait 1",
+        "wait 1", "click ButtonSettings", "click ToggleDisableTips", "click Canvas/PanelSettings/ButtonOk",
+        "type InputName Ann", "click Canvas/PanelCreatingProfile/ButtonOk", "wait 1",
         "click Level1", "click Canvas/PanelStart/ButtonPlay", "wait 2", "click ButtonSkip", "wait 3",
     };
 

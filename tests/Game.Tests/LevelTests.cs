@@ -7,10 +7,11 @@ using Xunit;
 
 public class LevelTests
 {
-    // A new player, "Ann", from the main menu through the map and the first comic to level 1's start window.
+    // A new player, "Ann", with tips off, from the main menu through the map and the first comic to level 1's start window.
     private static readonly string[] ToLevel1 =
     {
-        "wait 1", "type InputName Ann", "click Canvas/PanelCreatingProfile/ButtonOk", "wait 1",
+        "wait 1", "click ButtonSettings", "click ToggleDisableTips", "click Canvas/PanelSettings/ButtonOk",
+        "type InputName Ann", "click Canvas/PanelCreatingProfile/ButtonOk", "wait 1",
         "click Level1", "click Canvas/PanelStart/ButtonPlay", "wait 2", "click ButtonSkip", "wait 3",
     };
 
@@ -30,11 +31,12 @@ public class LevelTests
 
     private static string PlayLevel1(GameRun run, params string[] commands) => run.Play([.. ToLevel1, .. commands]);
 
-    // The profile "Ann" with the levels before this one passed, then the level itself.
+    // The profile "Ann", tips off, with the levels before this one passed, then the level itself.
     private static IEnumerator Level(int number)
     {
         ConfigsData.I.LoadConfigs();
         UserData.I.DoInit("Ann");
+        UserData.I.DisableTips = true;
         LevelsData.I.LoadLevels();
         while (!LevelsData.I.IsLoaded)
         {

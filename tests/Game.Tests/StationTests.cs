@@ -13,11 +13,12 @@ public class StationTests
     {
     }
 
-    // The profile "Ann" with the first levels passed.
+    // The profile "Ann", tips off, with the first levels passed.
     private static IEnumerator Passed(int count)
     {
         ConfigsData.I.LoadConfigs();
         UserData.I.DoInit("Ann");
+        UserData.I.DisableTips = true;
         LevelsData.I.LoadLevels();
         while (!LevelsData.I.IsLoaded)
         {

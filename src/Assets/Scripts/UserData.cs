@@ -13,7 +13,6 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 	private const string KEY_PIASTERS = "piasters";
 	private const string KEY_ARTIFACTS = "artifacts";
 	private const string KEY_ACHIEVMENTS = "achievments";
-	private const string KEY_TUTORIAL_TURN_OFF = "tutorialTurnOff";
 	private const string KEY_CHEAT_MONEY = "cheatMoney";
 	private const string KEY_VOLUME_SOUND = "volumeSound";
 	private const string KEY_VOLUME_MUSIC = "volumeMusic";
@@ -354,16 +353,16 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 
 	#region Tutorials
 
-	// True once the player turned tutorials off.
+	// True once the player turned tutorials off: the tutorial's own box and the settings' tips toggle are one switch.
 	public bool GetTutorialTurnState()
 	{
-		return GetValue(KEY_TUTORIAL_TURN_OFF, false);
+		return DisableTips;
 	}
 
 	public void SaveTutorialTurnState(bool value)
 	{
-		SetValue(KEY_TUTORIAL_TURN_OFF, value);
-		SaveCurrentProfile();
+		DisableTips = value;
+		SaveSettings();
 	}
 
 	#endregion
