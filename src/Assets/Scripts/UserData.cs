@@ -377,11 +377,7 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 		}
 		set
 		{
-			SetSetting(KEY_VOLUME_SOUND, value, ref volumeSound);
-			if (OnVolumeSoundChanged != null)
-			{
-				OnVolumeSoundChanged(value);
-			}
+			SetSetting(KEY_VOLUME_SOUND, value, ref volumeSound, OnVolumeSoundChanged);
 		}
 	}
 
@@ -393,11 +389,7 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 		}
 		set
 		{
-			SetSetting(KEY_VOLUME_MUSIC, value, ref volumeMusic);
-			if (OnVolumeMusicChanged != null)
-			{
-				OnVolumeMusicChanged(value);
-			}
+			SetSetting(KEY_VOLUME_MUSIC, value, ref volumeMusic, OnVolumeMusicChanged);
 		}
 	}
 
@@ -409,11 +401,7 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 		}
 		set
 		{
-			SetSetting(KEY_MUTE_AUDIO, value, ref muteAudio);
-			if (OnMuteAudioChanged != null)
-			{
-				OnMuteAudioChanged(value);
-			}
+			SetSetting(KEY_MUTE_AUDIO, value, ref muteAudio, OnMuteAudioChanged);
 		}
 	}
 
@@ -425,11 +413,7 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 		}
 		set
 		{
-			SetSetting(KEY_IS_FULLSCREEN, value, ref isFullscreen);
-			if (OnIsFullscreenChanged != null)
-			{
-				OnIsFullscreenChanged(value);
-			}
+			SetSetting(KEY_IS_FULLSCREEN, value, ref isFullscreen, OnIsFullscreenChanged);
 		}
 	}
 
@@ -441,11 +425,7 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 		}
 		set
 		{
-			SetSetting(KEY_DISABLE_TIPS, value, ref disableTips);
-			if (OnDisableTipsChanged != null)
-			{
-				OnDisableTipsChanged(value);
-			}
+			SetSetting(KEY_DISABLE_TIPS, value, ref disableTips, OnDisableTipsChanged);
 		}
 	}
 
@@ -454,7 +434,8 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 		SaveCurrentProfile();
 	}
 
-	private void SetSetting<T>(string key, T value, ref T valueWithoutProfile)
+	// Stores a setting and tells its listeners.
+	private void SetSetting<T>(string key, T value, ref T valueWithoutProfile, Action<T> changed)
 	{
 		if (CurrentProfile != null)
 		{
@@ -463,6 +444,10 @@ public class UserData : GlobalSingletonBehaviour<UserData>
 		else
 		{
 			valueWithoutProfile = value;
+		}
+		if (changed != null)
+		{
+			changed(value);
 		}
 	}
 

@@ -1,24 +1,8 @@
 using UnityEngine;
 
-public class GlobalSingletonBehaviour<T> : MonoBehaviour where T : GlobalSingletonBehaviour<T>
+// A singleton kept across scene loads; a second copy removes itself.
+public class GlobalSingletonBehaviour<T> : LocalSingletonBehaviour<T> where T : GlobalSingletonBehaviour<T>
 {
-    private static T instance;
-
-    // Kept across scene loads; a second copy removes itself.
-    public static T I
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = FindObjectOfType<T>();
-            }
-            return instance;
-        }
-    }
-
-    public static T Instance => I;
-
     private void Awake()
     {
         if (instance != null && instance != this)
@@ -29,9 +13,5 @@ public class GlobalSingletonBehaviour<T> : MonoBehaviour where T : GlobalSinglet
         instance = (T)this;
         DontDestroyOnLoad(gameObject);
         DoAwake();
-    }
-
-    public virtual void DoAwake()
-    {
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class LocalSingletonBehaviour<T> : MonoBehaviour where T : LocalSingletonBehaviour<T>
 {
-    private static T instance;
+    protected static T instance;
 
     // One per scene. A component whose own Awake hides this one is still found in its scene.
     public static T I
