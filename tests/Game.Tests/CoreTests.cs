@@ -7,20 +7,9 @@ using Xunit;
 
 public class CoreTests
 {
-    private static IEnumerator LoadData(string profile)
-    {
-        ConfigsData.I.LoadConfigs();
-        UserData.I.DoInit(profile);
-        LevelsData.I.LoadLevels();
-        while (!LevelsData.I.IsLoaded)
-        {
-            yield return null;
-        }
-    }
-
     public static IEnumerator ReadLevels()
     {
-        yield return LoadData("Ann");
+        yield return Scenarios.Profile(tipsOff: false);
         Level level = LevelsData.I.GetLevel(1);
         Client first = level.Tables[0].Clients[0];
         Client second = level.Tables[0].Clients[1];
@@ -70,7 +59,7 @@ public class CoreTests
 
     public static IEnumerator SaveProgress()
     {
-        yield return LoadData("Ann");
+        yield return Scenarios.Profile(tipsOff: false);
         UserData.I.SaveDump(new DumpLevel(1, 40));
         UserData.I.SaveDump(new DumpLevel(1, 30));
         UserData.I.SaveDump(new DumpLevel(2, 50));
@@ -83,7 +72,7 @@ public class CoreTests
 
     public static IEnumerator ReadProgress()
     {
-        yield return LoadData("Ann");
+        yield return Scenarios.Profile(tipsOff: false);
         UserData.I.LoadPiasters();
         Debug.Log($"dump {UserData.I.GetDumpLevel(1).Scores} upgrade {UserData.I.GetFinalUpgrades(1)["KitchenStove1TraiesNum"]} piasters {UserData.I.Piasters} artifact {UserData.I.GetArtifact("speedwaiter")} {UserData.I.GetArtifact("firework")}");
         Debug.Log($"money {UserData.I.GetMoney(1)} {UserData.I.GetMoney(2)}");
@@ -129,7 +118,7 @@ public class CoreTests
     {
         using var run = new GameRun();
         string output = run.Probe("CoreTests.Notify");
-        Assert.Single(output.Split('\n').Where(line => line == "ping with 7"));
+        Assert.Single(output.Split('\n'), line => line == "ping with 7");
         Assert.Contains("ping without data", output);
     }
 }

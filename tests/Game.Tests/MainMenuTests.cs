@@ -46,7 +46,7 @@ public class MainMenuTests
     public void SettingsAreKeptAfterOkAndShownAfterARestart()
     {
         using var run = new GameRun();
-        run.Play("wait 1", "type InputName Ann", "click Canvas/PanelCreatingProfile/ButtonOk");
+        run.Play(Scenarios.NewPlayer(tipsOff: false));
         string changed = run.Play("wait 1", "click ButtonSettings", "set SliderSound 0.3", "set SliderMusic 0.6",
             "click ToggleMute", "click ToggleFullscreen", "click ToggleDisableTips", "click Canvas/PanelSettings/ButtonOk",
             "show Canvas");
@@ -86,7 +86,7 @@ public class MainMenuTests
     public void PlayWithAProfileFadesOutAndLoadsTheMapThroughTheLoader()
     {
         using var run = new GameRun();
-        run.Play("wait 1", "type InputName Ann", "click Canvas/PanelCreatingProfile/ButtonOk");
+        run.Play(Scenarios.NewPlayer(tipsOff: false));
         string output = run.Probe("MainMenuTests.WatchedMenu", "wait 1", "click ButtonPlay", "wait 0.2", "show Fade", "wait 2");
         Assert.Contains("scene 1 mainMenu\nFade\nscene 11 loader\nscene 2 metaMap", output);
     }
@@ -113,24 +113,9 @@ public class MainMenuTests
     {
         ProjectSettings.I.isLORVOZA_Collector = true;
         ProjectSettings.I.isTrophiesEnabled = true;
-        Object.DontDestroyOnLoad(new GameObject("SceneWatch", typeof(SceneWatch)));
+        Scenarios.Watch(targets: false);
         Player.RegisterScene(TransitionManager.idSceneMainMenu, "mainMenu", MainMenuScene.Build);
         SceneManager.LoadScene(TransitionManager.idSceneMainMenu);
         yield break;
-    }
-
-    public class SceneWatch : MonoBehaviour
-    {
-        private string active;
-
-        private void Update()
-        {
-            Scene scene = SceneManager.GetActiveScene();
-            if (scene.name != active)
-            {
-                active = scene.name;
-                Debug.Log($"scene {scene.buildIndex} {active}");
-            }
-        }
     }
 }

@@ -1,106 +1,51 @@
 // The meta map, the comics and the achievements as a player meets them: level states, the level details, playing a
 // level through its comic, the Collector map, the survey cap, the demo window and saved achievements.
 using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MapTests
 {
-    // Lives through scene loads: prints each scene the game enters (the loader with the scene it goes on to), and runs
-    // the part of a scenario that comes after a load.
-    public class SceneWatch : MonoBehaviour
-    {
-        private int scene = -1;
+    // The profile "Ann" with the first levels passed.
+    private static IEnumerator Passed(int count) => Scenarios.Passed(count, 10000, tipsOff: false);
 
-        private void Update()
-        {
-            if (SceneManager.GetActiveScene().buildIndex != scene)
-            {
-                scene = SceneManager.GetActiveScene().buildIndex;
-                Debug.Log("scene " + scene + (scene == TransitionManager.idSceneLoader ? " to " + TransitionManager.I.TargetSceneId : ""));
-            }
-        }
-    }
-
-    private static SceneWatch Watch()
-    {
-        var watch = new GameObject("SceneWatch").AddComponent<SceneWatch>();
-        Object.DontDestroyOnLoad(watch.gameObject);
-        return watch;
-    }
-
-    // The profile "Ann" with these results saved.
-    private static IEnumerator Save(IEnumerable<DumpLevel> dumps)
-    {
-        ConfigsData.I.LoadConfigs();
-        UserData.I.DoInit("Ann");
-        LevelsData.I.LoadLevels();
-        while (!LevelsData.I.IsLoaded)
-        {
-            yield return null;
-        }
-        foreach (DumpLevel dump in dumps)
-        {
-            UserData.I.SaveDump(dump);
-        }
-    }
-
-    private static DumpLevel Dump(int number, int scores, params string[] tasksDone) =>
-        new DumpLevel(number, scores) { ProgressTasks = tasksDone.ToDictionary(task => task, task => true) };
-
-    private static IEnumerable<DumpLevel> Passed(int count) => Enumerable.Range(1, count).Select(n => Dump(n, 10000));
+    // Prints each scene the game enters, the loader with the scene it goes on to.
+    private static Scenarios.SceneWatch Watch() => Scenarios.Watch(targets: true);
 
     // Level 1 expert with its task, 2 passed, 3 over the expert target but one task short, 4 failed.
-    public static IEnumerator FourLevels() =>
-        Save(new[] { Dump(1, 80, "ServeCustomersTask"), Dump(2, 40), Dump(3, 120, "TakeMoneyTask"), Dump(4, 20) });
+    public static IEnumerator FourLevels() => Scenarios.Profile(tipsOff: false, Scenarios.Result(1, 80, "ServeCustomersTask"),
+        Scenarios.Result(2, 40), Scenarios.Result(3, 120, "TakeMoneyTask"), Scenarios.Result(4, 20));
 
-    public static IEnumerator SixtyLevels() => Save(Passed(60));
+    public static IEnumerator SixtyLevels() => Passed(60);
 
-    public static IEnumerator TwentyLevels() => Save(Passed(20));
+    public static IEnumerator TwentyLevels() => Passed(20);
 
     // Level 1 passed; the map opens with the scenes watched.
     public static IEnumerator WatchedMap()
     {
-        yield return Save(Passed(1));
+        yield return Passed(1);
         Watch();
         TransitionManager.I.LoadMetaMap();
     }
 
     public static IEnumerator DemoMap()
     {
-        yield return Save(Passed(16));
+        yield return Passed(16);
         TransitionManager.I.MustOpenDemoWindow = true;
         TransitionManager.I.LoadMetaMap();
     }
 
     public static IEnumerator WatchedComics4()
     {
-        yield return Save(Passed(20));
+        yield return Passed(20);
         Watch();
         TransitionManager.I.LoadComics(4);
     }
 
-    // Each part comes after the one before it: a scene that the loader cannot find logs its error in between.
-    private static void InOrder(string output, params string[] parts)
-    {
-        int at = 0;
-        foreach (string part in parts)
-        {
-            at = output.IndexOf(part, at);
-            Assert.True(at >= 0, "not found in order: " + part + "\n" + output);
-            at += part.Length;
-        }
-    }
-
     // Prepares the profile, then starts the game and goes from the main menu to the map.
-    private static string Map(GameRun run, string prepare, string[] flags, params string[] commands)
-    {
-        run.Probe("MapTests." + prepare);
-        return run.PlayWith(flags, ["wait 1", "click ButtonPlay", "wait 2", .. commands]);
-    }
+    private static string Map(GameRun run, string prepare, string[] flags, params string[] commands) =>
+        Scenarios.PlayAfter(run, "MapTests." + prepare, flags, [.. Scenarios.ToMap, .. commands]);
 
     [Fact]
     public void TheMapShowsEachLevelLockedOpenPassedOrExpertFromTheSavedResults()
@@ -135,14 +80,14 @@ public class MapTests
         string[] playLevel1 = ["wait 1", "click Level1", "click Canvas/PanelStart/ButtonPlay", "wait 2"];
         string comic = run.Probe("MapTests.WatchedMap", [.. playLevel1, "show Page1", "show Page2", "click ButtonNext", "wait 3",
             "show Page1", "show Page2", "click ButtonNext", "wait 1"]);
-        InOrder(comic, "scene 11 to 14\nscene 14\nPage1\n  Frame1\n  Frame2\nPage2\nPage1\nPage2\n  Frame1\n  Frame2\n",
+        Scenarios.InOrder(comic, "scene 11 to 14\nscene 14\nPage1\n  Frame1\n  Frame2\nPage2\nPage1\nPage2\n  Frame1\n  Frame2\n",
             "scene 11 to 4\n");
 
         string skipped = run.Probe("MapTests.WatchedMap", [.. playLevel1, "click ButtonSkip", "wait 1"]);
-        InOrder(skipped, "scene 14\n", "scene 11 to 4\n");
+        Scenarios.InOrder(skipped, "scene 14\n", "scene 11 to 4\n");
 
         string shop = run.Probe("MapTests.WatchedMap", "wait 1", "show TextLevel", "click Canvas/PanelStart/ButtonPlay", "wait 2");
-        InOrder(shop, "TextLevel \"Level 2\"\n", "scene 11 to 3\n");
+        Scenarios.InOrder(shop, "TextLevel \"Level 2\"\n", "scene 11 to 3\n");
     }
 
     [Fact]
@@ -150,7 +95,7 @@ public class MapTests
     {
         using var run = new GameRun();
         string output = run.Probe("MapTests.WatchedComics4", "wait 1", "click ButtonSkip", "wait 1", "click ButtonSkip", "wait 1");
-        InOrder(output, "scene 17\n", "scene 11 to 18\nscene 18\n", "scene 11 to 6\n");
+        Scenarios.InOrder(output, "scene 17\n", "scene 11 to 18\nscene 18\n", "scene 11 to 6\n");
     }
 
     [Fact]
@@ -193,7 +138,7 @@ public class MapTests
     // On the map, whose start lets the achievement manager listen: three events, one of them a level counted twice.
     public static IEnumerator Achieve()
     {
-        yield return Save(new DumpLevel[0]);
+        yield return Scenarios.Profile(tipsOff: false);
         Watch().StartCoroutine(PostOnTheMap());
     }
 
@@ -215,7 +160,7 @@ public class MapTests
 
     public static IEnumerator ReadAchievments()
     {
-        yield return Save(new DumpLevel[0]);
+        yield return Scenarios.Profile(tipsOff: false);
         foreach (Achievment achievment in UserData.I.GetAchievments(new[] { "servecustomers", "passlevels", "usefirework" }))
         {
             Debug.Log(achievment.Name + " " + string.Join(",", achievment.Progress));

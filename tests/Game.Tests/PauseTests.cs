@@ -8,14 +8,14 @@ public class PauseTests
     public void PauseHoldsTheLevelUntilContinueAndItsButtonsAskBeforeTheyLeave()
     {
         using var run = new GameRun();
-        string output = CheatTests.Quiet(CheatTests.AfterTwoLevels(run, [], [.. CheatTests.ToLevel3, "click Fruitbin1_1(Clone)",
-            "click ButtonPause", "wait 3", "show Inventory",
+        string output = Scenarios.Quiet(Scenarios.PlayAfter(run, "CheatTests.TwoLevels", [], [.. Scenarios.ToNextLevel,
+            "click Fruitbin1_1(Clone)", "click ButtonPause", "wait 3", "show Inventory",
             "click ButtonSettings", "show Canvas/PanelSettings/SliderSound", "click Canvas/PanelSettings/ButtonOk",
             "click ButtonGuide", "show Canvas/PanelGuide/TextGuide", "click Canvas/PanelGuide/ButtonClose",
             "click ButtonRestart", "show Canvas/PanelShowBox/Message", "click ButtonNo", "show PanelShowBox",
             "click ButtonContinue", "wait 2", "show Inventory",
             "click ButtonPause", "click ButtonRestart", "click ButtonYes", "wait 3", "show PanelPigText",
-            "click ButtonStart", "wait 2", "click Canvas/PanelStart/ButtonStart", "click ButtonPause",
+            .. Scenarios.StartLevel, "click ButtonPause",
             "click ButtonLevels", "show Canvas/PanelShowBox/Message", "click ButtonYes", "wait 3", "show TextLevel"]));
         Assert.Contains("Inventory\nSliderSound =1.00\nTextGuide \"Level 3\\nGoal: $50, Expert: $100", output);
         Assert.Contains("Message \"Restart the level? The progress of this level will be lost.\"\nunknown path: PanelShowBox\n"
@@ -23,7 +23,7 @@ public class PauseTests
         Assert.Contains("PanelPigText \"$ 80\"\nMessage \"Go to the map? The progress of this level will be lost.\"\n"
             + "TextLevel \"Level 3\"\n", output);
 
-        string menu = run.Play([.. CheatTests.ToLevel3, "click ButtonPause", "click ButtonMainMenu",
+        string menu = run.Play([.. Scenarios.ToNextLevel, "click ButtonPause", "click ButtonMainMenu",
             "show Canvas/PanelShowBox/Message", "click ButtonYes", "wait 3", "show TextWelcome"]);
         Assert.EndsWith("Message \"Go to the main menu? The progress of this level will be lost.\"\nTextWelcome \"Welcome, Ann!\"\n", menu);
     }

@@ -8,45 +8,20 @@ public class ShopTests
     // Levels 1–4 passed ($205 in world 1) and 12 piasters: the map opens on level 5.
     public static IEnumerator FourLevels()
     {
-        yield return Profile(40, 60, 50, 55);
+        yield return Scenarios.Profile(tipsOff: false, Scenarios.Scores(40, 60, 50, 55));
         UserData.I.Piasters = 12;
         UserData.I.SavePiasters();
     }
 
     // Level 1 passed with $40: the shop of level 2 teaches buying the second burner.
-    public static IEnumerator OneLevel() => Profile(40);
+    public static IEnumerator OneLevel() => Scenarios.Passed(1, 40, tipsOff: false);
 
     // Level 1 passed with $35, tips turned off.
-    public static IEnumerator OneLevelTipsOff()
-    {
-        yield return Profile(35);
-        UserData.I.DisableTips = true;
-        UserData.I.SaveSettings();
-    }
+    public static IEnumerator OneLevelTipsOff() => Scenarios.Passed(1, 35, tipsOff: true);
 
-    private static IEnumerator Profile(params int[] scores)
-    {
-        ConfigsData.I.LoadConfigs();
-        UserData.I.DoInit("Ann");
-        LevelsData.I.LoadLevels();
-        while (!LevelsData.I.IsLoaded)
-        {
-            yield return null;
-        }
-        for (int i = 0; i < scores.Length; i++)
-        {
-            UserData.I.SaveDump(new DumpLevel(i + 1, scores[i]));
-        }
-    }
-
-    // From the main menu through the map's selected level into its shop.
-    private static readonly string[] ToShop = ["wait 1", "click ButtonPlay", "wait 2", "click Canvas/PanelStart/ButtonPlay", "wait 2"];
-
-    private static string Shop(GameRun run, string profile, params string[] commands)
-    {
-        run.Probe("ShopTests." + profile);
-        return run.Play([.. ToShop, .. commands]);
-    }
+    // Prepares the profile, then goes from the main menu through the map's selected level into its shop.
+    private static string Shop(GameRun run, string profile, params string[] commands) =>
+        Scenarios.PlayAfter(run, "ShopTests." + profile, [], [.. Scenarios.ToShop, .. commands]);
 
     [Fact]
     public void TheShopShowsTheMoneyAndTheNextUpgradesAndAHoveredPlatePreviewsItsUpgradeWithItsPrice()
@@ -84,7 +59,7 @@ public class ShopTests
         Assert.Contains("unknown path: PanelBuy\nunknown path: Burner02\nPanelPigText \"$ 35\"\n", output);
         Assert.EndsWith("PanelPigText \"$ 10\"\nPlatesKitchenStove1TraiesNum\n", output);
 
-        string again = run.Play([.. ToShop, "show PanelPigText", "show Burner02", "show PlatesKitchenStove1TraiesNum"]);
+        string again = run.Play([.. Scenarios.ToShop, "show PanelPigText", "show Burner02", "show PlatesKitchenStove1TraiesNum"]);
         Assert.Contains("PanelPigText \"$ 10\"\nBurner02\n", again);
         Assert.Contains("UpgradeKitchenStove1TraiesNum [PlateUnavailable]", again);
     }
@@ -98,7 +73,7 @@ public class ShopTests
         Assert.Contains("Walls\n  Walls2\nWalls\n  Walls1\n", output);
         Assert.EndsWith("PanelPigText \"$ 15\"\n", output);
 
-        string again = run.Play([.. ToShop, "show Room/Walls", "show PlatesWalls"]);
+        string again = run.Play([.. Scenarios.ToShop, "show Room/Walls", "show PlatesWalls"]);
         Assert.EndsWith("Walls\n  Walls2\nPlatesWalls\n", again);
     }
 
@@ -118,7 +93,8 @@ public class ShopTests
             + "Piasters \"7\"\nunknown path: PanelBuyArtifact\n", output);
         Assert.EndsWith("unknown path: PanelArtifactShop\nButtonStart\n", output);
 
-        string again = run.Play([.. ToShop, "show Piasters", "click ButtonArtifact", "wait 1", "show Canvas/PanelArtifactShop/speedwaiter/TextCost"]);
+        string again = run.Play([.. Scenarios.ToShop, "show Piasters", "click ButtonArtifact", "wait 1",
+            "show Canvas/PanelArtifactShop/speedwaiter/TextCost"]);
         Assert.EndsWith("Piasters \"7\"\nTextCost \"10\"\n", again);
     }
 

@@ -1,7 +1,6 @@
 // The stations of a level as the player uses them: the bar with its bartender, John's desserts, the freezer, the sauce
 // and bread stands, the dog, the firework, combos and bonus tasks, and the stations of each world.
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -14,28 +13,10 @@ public class StationTests
     }
 
     // The profile "Ann", tips off, with the first levels passed.
-    private static IEnumerator Passed(int count)
-    {
-        ConfigsData.I.LoadConfigs();
-        UserData.I.DoInit("Ann");
-        UserData.I.DisableTips = true;
-        LevelsData.I.LoadLevels();
-        while (!LevelsData.I.IsLoaded)
-        {
-            yield return null;
-        }
-        foreach (int passed in Enumerable.Range(1, count))
-        {
-            UserData.I.SaveDump(new DumpLevel(passed, 10000));
-        }
-    }
+    private static IEnumerator Passed(int count) => Scenarios.Passed(count, 10000, tipsOff: true);
 
     // The levels before this one passed, then the level itself.
-    private static IEnumerator Level(int number)
-    {
-        yield return Passed(number - 1);
-        TransitionManager.I.LoadLevel(number);
-    }
+    private static IEnumerator Level(int number) => Scenarios.Level(number, 10000, tipsOff: true);
 
     public static IEnumerator Level3() => Level(3);
     public static IEnumerator Level4() => Level(4);
@@ -53,16 +34,14 @@ public class StationTests
     public static IEnumerator Level3TaskDone()
     {
         yield return Passed(2);
-        UserData.I.SaveDump(new DumpLevel(3, 60) { ProgressTasks = new Dictionary<string, bool> { { "TakeMoneyTask", true } } });
+        UserData.I.SaveDump(Scenarios.Result(3, 60, "TakeMoneyTask"));
         TransitionManager.I.LoadLevel(3);
     }
 
     // Level 3, where blender 1 fails to hand its juice over: the juice goes to its tray all the same.
     public static IEnumerator BlenderFails()
     {
-        var probe = new GameObject("LevelProbe").AddComponent<LevelProbe>();
-        Object.DontDestroyOnLoad(probe.gameObject);
-        probe.StartCoroutine(FailBlender());
+        Scenarios.Lasting<LevelProbe>().StartCoroutine(FailBlender());
         yield return Level(3);
     }
 
@@ -76,22 +55,10 @@ public class StationTests
         GameObject.Find("Blender1").GetComponent<BlenderObject>().FailedCallback();
     }
 
-    // Each part comes after the one before it.
-    private static void InOrder(string output, params string[] parts)
-    {
-        int at = 0;
-        foreach (string part in parts)
-        {
-            at = output.IndexOf(part, at);
-            Assert.True(at >= 0, "not found in order: " + part + "\n" + output);
-            at += part.Length;
-        }
-    }
-
     private static int Count(string output, string part) => output.Split(part).Length - 1;
 
     private static string PlayLevel(GameRun run, int number, params string[] commands) =>
-        run.Probe("StationTests.Level" + number, ["wait 3", "click ButtonStart", .. commands]);
+        Scenarios.PlayLevel(run, "StationTests.Level" + number, commands);
 
     [Fact]
     public void TwoPlateOrdersGrillOneAfterTheOtherOntoBothBarTraysWhileTheBartenderCooks()
@@ -99,7 +66,7 @@ public class StationTests
         using var run = new GameRun();
         string output = PlayLevel(run, 3, "click Plate01", "wait 1", "click Plate01", "wait 1", "show Bar", "wait 7",
             "show BarTray01", "show BarTray02");
-        InOrder(output, "Bar input 1000", "ProgressBar =0.", "GrillEffect", "Bar input 1000",
+        Scenarios.InOrder(output, "Bar input 1000", "ProgressBar =0.", "GrillEffect", "Bar input 1000",
             "BarTray01\n  Target\n  Dish [Meat01]", "BarTray02\n  Target\n  Dish [Meat01]");
         Assert.Equal(2, Count(output, "Bar input 1000\n"));
         Assert.DoesNotContain("Exception", output);
@@ -113,7 +80,7 @@ public class StationTests
             "click John", "wait 3", "click John", "wait 1", "show DessertIndicators", "click Fruitbin1_1(Clone)", "wait 2",
             "click John", "wait 11", "show BarTray01", "show BarTray02", "click BarTray01", "wait 5", "show BarTray01",
             "show Inventory");
-        InOrder(output, "Bar input 1000001", "DessertIndicators\n  DessertIndicator(Clone)\n    Icon [Dessert02]",
+        Scenarios.InOrder(output, "Bar input 1000001", "DessertIndicators\n  DessertIndicator(Clone)\n    Icon [Dessert02]",
             "Bar input 1000002", "Bar input 1000001", "BarTray01\n  Target\n  Dish [Dessert01]",
             "BarTray02\n  Target\n  Dish [Dessert02]", "BarTray01\n  Target\n  Dish [Dessert01]",
             "Items1\n    Item1 [Dessert01]");
@@ -127,7 +94,7 @@ public class StationTests
         using var run = new GameRun();
         string output = PlayLevel(run, 4, "wait 1", "click Blender2", "wait 4", "click JuicerTray2", "click Freezer lvl 1",
             "wait 1.5", "show CanvasUI", "show Inventory", "wait 3", "click Freezer lvl 1", "wait 1", "show Inventory");
-        InOrder(output, "FreezerProgressBar(Clone) [freezer_progress", "Icon [Fruit02+Juice+Ice]\nInventory\n",
+        Scenarios.InOrder(output, "FreezerProgressBar(Clone) [freezer_progress", "Icon [Fruit02+Juice+Ice]\nInventory\n",
             "Items1\n    Item1 [Fruit02+Juice+Ice]");
         Assert.DoesNotContain("Exception", output);
     }
@@ -139,7 +106,7 @@ public class StationTests
         string output = PlayLevel(run, 10, "show Restaurant/Stations/Sauces1", "show Restaurant/Stations/Bread1",
             "click IngredientsTableTray01", "click Burner01", "click SaucePipe1", "wait 6", "show Inventory",
             "click Burner01", "wait 1", "show Inventory", "click BreadPipe1", "wait 2", "show Inventory");
-        InOrder(output, "Sauces1_1(Clone)\n    SaucePipe1\n      Target\nBread1\n  Bread1_1(Clone)\n    BreadPipe1\n",
+        Scenarios.InOrder(output, "Sauces1_1(Clone)\n    SaucePipe1\n      Target\nBread1\n  Bread1_1(Clone)\n    BreadPipe1\n",
             "Items1\n    Item1 [Sauce01]", "Items1\n    Item1 [Meat01+Sauce01]", "Items1\n    Item1 [Meat01+Bread01+Sauce01]");
         Assert.DoesNotContain("SaucePipe2", output);
         Assert.DoesNotContain("Exception", output);
@@ -151,7 +118,7 @@ public class StationTests
         using var run = new GameRun();
         string output = PlayLevel(run, 15, "wait 3", "show Table1", "show CanvasUI", "click Firework1_1(Clone)",
             "wait 1.5", "show ObjectPool", "wait 1", "show Table1", "show ObjectPool", "show PanelStatus", "show CanvasUI");
-        InOrder(output, "MoodMeter [mood7]", "FireworkProgressBar(Clone)\n    Fill\n", "Spark(Clone)",
+        Scenarios.InOrder(output, "MoodMeter [mood7]", "FireworkProgressBar(Clone)\n    Fill\n", "Spark(Clone)",
             "MoodMeter [mood9]", "View [mood_up]", "Coin(Clone) [coin_copper]", "Task2Icon [task_done]",
             "FireworkProgressBar(Clone)\n    Fill fill=0.0");
         Assert.DoesNotContain("Exception", output);
@@ -164,7 +131,7 @@ public class StationTests
         string output = PlayLevel(run, 18, "click IngredientsTableTray01", "click Burner01", "wait 6", "show Burner01",
             "show AdditionalTableTray01", "click Firework1_1(Clone)", "wait 3", "show ObjectPool", "show PanelPigText",
             "wait 3", "show ObjectPool", "show PanelPigText");
-        InOrder(output, "Burner01\n  PointProgressBar\n  Target\n  Dish\n", "AdditionalTableTray01\n  Target\n  Dish [Meat01]",
+        Scenarios.InOrder(output, "Burner01\n  PointProgressBar\n  Target\n  Dish\n", "AdditionalTableTray01\n  Target\n  Dish [Meat01]",
             "Coin(Clone) [coin_copper]", "Fill [score_goal] fill=0.00", "Fill [score_goal] fill=0.08");
         Assert.DoesNotContain("Exception", output);
     }
@@ -177,7 +144,7 @@ public class StationTests
             "click Blender1", "wait 4", "click JuicerTray1", "wait 1", "click Table2", "wait 1", "show CanvasUI",
             "wait 2", "click Table1", "click Table2", "wait 1", "show PanelStatus", "show Piasters",
             "wait 2", "click Table1", "click Table2", "wait 1", "show PanelStatus", "show Piasters");
-        InOrder(output, "ComboElement(Clone)\n    Text \"Combo x1!\"",
+        Scenarios.InOrder(output, "ComboElement(Clone)\n    Text \"Combo x1!\"",
             "TextTask2 \"Serve 2 orders in a row\"\n  Task2Icon [task_done]", "Text \"5\"",
             "Task1Icon [task_done]\n  Task2Icon [task_done]", "Text \"10\"");
         Assert.DoesNotContain("Exception", output);
@@ -208,7 +175,7 @@ public class StationTests
         using var run = new GameRun();
         string output = PlayLevel(run, level, "show TextClock", "show Restaurant/Stations", "click Fruitbin1_1(Clone)",
             "click Fruitbin1_1(Clone)", "click Fruitbin1_1(Clone)", "wait 2", "click Fruitbin1_1(Clone)", "wait 1", "show Inventory");
-        InOrder(output, $"TextClock \"Day {level}\"", stands);
+        Scenarios.InOrder(output, $"TextClock \"Day {level}\"", stands);
         Assert.EndsWith($"Items{carried}\n" + string.Concat(Enumerable.Range(1, carried).Select(i => $"    Item{i} [Fruit01]\n")), output);
         Assert.DoesNotContain("Exception", output);
     }
@@ -217,12 +184,11 @@ public class StationTests
     public void TheCollectorWorldHasEveryStationAtItsTopAndItsSecondFreezerWorks()
     {
         using var run = new GameRun();
-        run.Probe("StationTests.SixtyLevels");
-        string output = run.PlayWith(["--collector"], "wait 1", "click ButtonPlay", "wait 2", "click ButtonCollector", "wait 1",
-            "click Level61", "wait 1", "click Canvas/PanelStart/ButtonPlay", "wait 2", "click ButtonSkip", "wait 4",
-            "show Restaurant/Stations", "click ButtonStart", "click Blender3", "wait 4", "click JuicerTray3",
-            "click Freezer2 lvl 2", "wait 3", "click Freezer2 lvl 2", "wait 1", "show Inventory");
-        InOrder(output, "Blenders3", "IngredientsTableTray04", "Burner04", "Plate01", "John", "AdditionalTableTray02",
+        string output = Scenarios.PlayAfter(run, "StationTests.SixtyLevels", ["--collector"], [.. Scenarios.ToMap,
+            "click ButtonCollector", "wait 1", "click Level61", "wait 1", "click Canvas/PanelStart/ButtonPlay", "wait 2",
+            "click ButtonSkip", "wait 4", "show Restaurant/Stations", "click ButtonStart", "click Blender3", "wait 4",
+            "click JuicerTray3", "click Freezer2 lvl 2", "wait 3", "click Freezer2 lvl 2", "wait 1", "show Inventory"]);
+        Scenarios.InOrder(output, "Blenders3", "IngredientsTableTray04", "Burner04", "Plate01", "John", "AdditionalTableTray02",
             "Freezer_22(Clone)\n      Freezer lvl 2", "Freezer2 lvl 2", "SaucePipe3", "BreadPipe3", "Firework1_3(Clone)",
             "Dog1\n    DogView");
         Assert.EndsWith("Items1\n    Item1 [Fruit03+Juice+Ice]\n", output);

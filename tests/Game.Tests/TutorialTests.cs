@@ -1,42 +1,18 @@
 // The tutorials as the player meets them: level 1's steps with their hints and arrows, the tutorials of the later
 // levels and of the shop, each from its level or its trigger, and turning tips off.
 using System.Collections;
-using System.Linq;
 using Xunit;
 
 public class TutorialTests
 {
     // A new player, "Ann", from the main menu through the map and the first comic into level 1.
-    private static readonly string[] ToLevel1 =
-    {
-        "wait 1", "type InputName Ann", "click Canvas/PanelCreatingProfile/ButtonOk", "wait 1",
-        "click Level1", "click Canvas/PanelStart/ButtonPlay", "wait 2", "click ButtonSkip", "wait 3", "click ButtonStart",
-    };
+    private static readonly string[] IntoLevel1 = [.. Scenarios.ToLevel1(tipsOff: false), "click ButtonStart"];
 
     // What the player sees of the tutorial: the hint's text and the arrow.
     private static readonly string[] Hint = { "show Canvas/PanelHint/Text", "show ArrowTutorial" };
 
     // The profile "Ann" with the levels before this one passed.
-    private static IEnumerator Passed(int count)
-    {
-        ConfigsData.I.LoadConfigs();
-        UserData.I.DoInit("Ann");
-        LevelsData.I.LoadLevels();
-        while (!LevelsData.I.IsLoaded)
-        {
-            yield return null;
-        }
-        foreach (int passed in Enumerable.Range(1, count))
-        {
-            UserData.I.SaveDump(new DumpLevel(passed, 10000));
-        }
-    }
-
-    private static IEnumerator Level(int number)
-    {
-        yield return Passed(number - 1);
-        TransitionManager.I.LoadLevel(number);
-    }
+    private static IEnumerator Level(int number) => Scenarios.Level(number, 10000, tipsOff: false);
 
     public static IEnumerator Level2() => Level(2);
     public static IEnumerator Level3() => Level(3);
@@ -46,30 +22,18 @@ public class TutorialTests
     public static IEnumerator Level7() => Level(7);
     public static IEnumerator Level9() => Level(9);
     public static IEnumerator Level15() => Level(15);
-    public static IEnumerator ThreeLevels() => Passed(3);
-
-    // Each part comes after the one before it.
-    private static void InOrder(string output, params string[] parts)
-    {
-        int at = 0;
-        foreach (string part in parts)
-        {
-            at = output.IndexOf(part, at);
-            Assert.True(at >= 0, "not found in order: " + part + "\n" + output);
-            at += part.Length;
-        }
-    }
+    public static IEnumerator ThreeLevels() => Scenarios.Passed(3, 10000, tipsOff: false);
 
     [Fact]
     public void LevelOnesTutorialLeadsThroughServingFruitAndSteakWithAHintAndAnArrowAtEachStep()
     {
         using var run = new GameRun();
-        string output = run.Play([.. ToLevel1, "wait 0.5", .. Hint, "wait 2.5", .. Hint,
+        string output = run.Play([.. IntoLevel1, "wait 0.5", .. Hint, "wait 2.5", .. Hint,
             "click Table1", "wait 3", .. Hint, "click Fruitbin1_1(Clone)", "wait 1", .. Hint,
             "click Table1", "wait 3", .. Hint, "click Table1", "wait 1", .. Hint, "hover Coin(Clone)", "wait 17", .. Hint,
             "click Table2", "wait 3", .. Hint, "click IngredientsTableTray01", "wait 2", .. Hint,
             "click Burner01", "wait 4", "click Burner01", "wait 2", .. Hint, "click Table2", "wait 3", .. Hint, "show ButtonTutorial"]);
-        InOrder(output,
+        Scenarios.InOrder(output,
             "Text \"Welcome to your cafe! Give the customers menus, serve their orders and take their money.\"\n"
                 + "unknown path: ArrowTutorial\n",
             "Text \"A customer has come in. Click the table to give them the menu.\"\nArrowTutorial\n",
@@ -106,7 +70,7 @@ public class TutorialTests
     public void EachLevelsTutorialStartsWithItsLevelAndShowsItsFirstHint(int level, string shown, params string[] steps)
     {
         using var run = new GameRun();
-        string output = run.Probe("TutorialTests.Level" + level, ["wait 3", "click ButtonStart", .. steps, .. Hint]);
+        string output = Scenarios.PlayLevel(run, "TutorialTests.Level" + level, [.. steps, .. Hint]);
         Assert.EndsWith(shown + "\nArrowTutorial\n", output);
         Assert.DoesNotContain("Exception", output);
     }
@@ -117,9 +81,8 @@ public class TutorialTests
     public void TheCollectionTutorialStartsInTheShopOfLevelFour()
     {
         using var run = new GameRun();
-        run.Probe("TutorialTests.ThreeLevels");
-        string output = run.Play("wait 1", "click ButtonPlay", "wait 2", "click Canvas/PanelStart/ButtonPlay", "wait 2",
-            "show TextClock", "show TutorialImplementCollection", "show TutorialButton");
+        string output = Scenarios.PlayAfter(run, "TutorialTests.ThreeLevels", [], [.. Scenarios.ToShop,
+            "show TextClock", "show TutorialImplementCollection", "show TutorialButton"]);
         Assert.EndsWith("TextClock \"Day 4\"\nTutorialImplementCollection\nTutorialButton\n", output);
     }
 
@@ -129,7 +92,7 @@ public class TutorialTests
     public void TurningTipsOffStopsTheTutorialAndKeepsItOff()
     {
         using var run = new GameRun();
-        string output = CheatTests.Quiet(run.Play([.. ToLevel1, "wait 3", "click ButtonTurnOff", "show Canvas/PanelShowBox/Message",
+        string output = Scenarios.Quiet(run.Play([.. IntoLevel1, "wait 3", "click ButtonTurnOff", "show Canvas/PanelShowBox/Message",
             "click ButtonYes", "wait 1", .. Hint, "show ButtonTutorial", "click Table1", "wait 3", "show Canvas/PanelHint/Text",
             "click ButtonPause", "click ButtonSettings", "show ToggleDisableTips", "click Canvas/PanelSettings/ButtonOk",
             "click ButtonRestart", "click ButtonYes", "wait 3", "show ButtonTutorial", "click ButtonStart", "wait 3", .. Hint,
