@@ -25,7 +25,7 @@ public static class GameScene
         LevelLoopManager loop = Common.LevelLoop();
         Make.Set(loop, "expertEffects", new[] { Make.Add<ParticleSystem>(Make.Object("ExpertEffect", loop.gameObject)) });
         var effects = Object.FindObjectOfType<EffectsManager>();
-        Make.Set(effects, "coinIndex", 1, "successIndex", 2, "comboIndex", 13);
+        Make.Set(effects, "coinIndex", 1, "successIndex", 2, "comboIndex", 13, "achievmentIndex", 5);
         Make.Add<ObjectPool>(Make.Object("ObjectPool"), "prefabs", PoolPrefabs());
 
         // The restaurant: stations, the waiter and the tables.
@@ -263,6 +263,11 @@ public static class GameScene
         Make.Add<Image>(dropped);
         Make.Add<CanvasGroup>(dropped);
         Make.Add<UIDropElement>(dropped, "text", value, "uiElementFlying", Make.Add<UIElementFlying>(dropped));
+
+        GameObject achievment = poolPrefabs[5] = Player.CreatePrefab("AchievmentElement");
+        Make.Add<CanvasGroup>(achievment);
+        Make.Add<UIElementFlying>(achievment, "timeLife", 2f);
+        Make.Add<UIAchievment>(achievment, "icon", Make.Image(achievment, "Icon"), "progressText", Make.Text(achievment, "Progress"));
 
         GameObject ready = poolPrefabs[9] = Player.CreatePrefab("MusicReadyEffect");
         Make.Add<MusicReadyEffect>(ready, "view", Make.Object("View", ready));

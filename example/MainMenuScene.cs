@@ -1,6 +1,8 @@
 // Scene 1: the main menu, its buttons and its windows: profiles, error, settings, authors, extras and the box.
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class MainMenuScene
@@ -73,8 +75,31 @@ public static class MainMenuScene
         Common.BoxMessage(canvas);
     }
 
-    // Scenes 10, 12, 13 and 24: the sources give them no code.
-    public static void Empty()
+    // Scene 10: each achievement of the profile (what CheatManager's key L reloads it with), and the way back.
+    public static void Trophies()
     {
+        GameObject canvas = Back();
+        Make.Add<ResourcesManager>(Make.Object("ResourcesManager"));
+        Make.Add<EffectsManager>(Make.Object("EffectsManager"));
+        Make.Add<UITrophyScreen>(canvas, "achievments", AchievementManager._AchievmentNames.Select(name =>
+        {
+            GameObject row = Make.Object(name, canvas);
+            return Make.Add<UIAchievment>(row, "icon", Make.Image(row, "Icon"), "progressText", Make.Text(row, "Progress"));
+        }).ToArray());
+    }
+
+    // Scenes 12, 13 and 24: the sources give them no code; they lead back to the main menu.
+    public static void Extra()
+    {
+        Back();
+    }
+
+    private static GameObject Back()
+    {
+        GameObject canvas = Make.Object("Canvas");
+        Make.Add<Canvas>(canvas);
+        Make.Add<EventSystem>(Make.Object("EventSystem"));
+        Make.Button(canvas, "ButtonBack", () => TransitionManager.I.LoadMainMenu());
+        return canvas;
     }
 }

@@ -24,10 +24,10 @@ public static class Program
         }
         Player.RegisterScene(TransitionManager.idSceneLoader, "loader", LoaderScene.Build);
         Player.RegisterScene(TransitionManager.idSceneMainMenu, "mainMenu", MainMenuScene.Build);
-        Player.RegisterScene(TransitionManager.idSceneTrophyScreen, "trophies", MainMenuScene.Empty);
-        Player.RegisterScene(TransitionManager.idSceneConcepts, "concepts", MainMenuScene.Empty);
-        Player.RegisterScene(TransitionManager.idSceneSoundtrack, "soundtrack", MainMenuScene.Empty);
-        Player.RegisterScene(TransitionManager.idSceneGuides, "guides", MainMenuScene.Empty);
+        Player.RegisterScene(TransitionManager.idSceneTrophyScreen, "trophies", MainMenuScene.Trophies);
+        Player.RegisterScene(TransitionManager.idSceneConcepts, "concepts", MainMenuScene.Extra);
+        Player.RegisterScene(TransitionManager.idSceneSoundtrack, "soundtrack", MainMenuScene.Extra);
+        Player.RegisterScene(TransitionManager.idSceneGuides, "guides", MainMenuScene.Extra);
         Player.RegisterScene(TransitionManager.idSceneMetaMap, "metaMap", MetaMapScene.Build);
         Player.RegisterScene(TransitionManager.idSceneShopWorld01, "shopWorld01", ShopScene.Build);
         Player.RegisterScene(TransitionManager.idSceneShopWorld02, "shopWorld02", ShopScene.Build);

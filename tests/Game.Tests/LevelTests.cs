@@ -117,6 +117,22 @@ public class LevelTests
         Assert.Contains("level 1 scores 90 tasks ServeCustomersTask piasters 5", run.Probe("LevelTests.Saved"));
     }
 
+    // The trophy screen then shows it too, key L there raises each achievement, and Back returns to the main menu.
+    [Fact]
+    public void AnAchievementRaisedInTheLevelIsShownAtItsEndAndOnTheTrophyScreen()
+    {
+        using var run = new GameRun();
+        string output = run.PlayWith(["--trophies", "--cheats"], [.. Scenarios.ToLevel1(tipsOff: true), .. ServeLevel1[..^1],
+            "wait 0.5", "show PanelFinishExpert", "show CanvasUI", "wait 4", "show PanelFinishExpert", "click ButtonMainMenu",
+            "wait 3", "click ButtonTrophy", "wait 1", "show Canvas/servecustomers", "key L", "wait 1",
+            "show Canvas/servecustomers", "click ButtonBack", "wait 3", "show TextWelcome"]);
+        Scenarios.InOrder(output, "unknown path: PanelFinishExpert",
+            "AchievmentElement(Clone)\n    Icon [servecustomers 1]\n    Progress \"3/100\"", "PanelFinishExpert\n  Score \"$90\"",
+            "servecustomers\n  Icon [servecustomers 1]\n  Progress \"3/100\"",
+            "servecustomers\n  Icon [servecustomers 2]\n  Progress \"100/500\"", "TextWelcome \"Welcome, Ann!\"");
+        Assert.DoesNotContain("Exception", output);
+    }
+
     [Fact]
     public void AFailedLevelCanBeRestartedAndLeftForTheMainMenu()
     {

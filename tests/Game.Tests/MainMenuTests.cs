@@ -92,13 +92,14 @@ public class MainMenuTests
     }
 
     [Theory]
-    [InlineData("ButtonConcepts", "scene 11 loader\nscene 12 concepts")]
-    [InlineData("ButtonSoundtracks", "scene 11 loader\nscene 13 soundtrack")]
-    [InlineData("ButtonGuides", "scene 11 loader\nscene 24 guides")]
-    public void EachExtraLoadsItsSceneThroughTheLoader(string button, string scenes)
+    [InlineData("ButtonConcepts", "scene 11 loader\nscene 12 concepts\nscene 11 loader\nscene 1 mainMenu")]
+    [InlineData("ButtonSoundtracks", "scene 11 loader\nscene 13 soundtrack\nscene 11 loader\nscene 1 mainMenu")]
+    [InlineData("ButtonGuides", "scene 11 loader\nscene 24 guides\nscene 11 loader\nscene 1 mainMenu")]
+    public void EachExtraLoadsItsSceneThroughTheLoaderAndLeadsBack(string button, string scenes)
     {
         using var run = new GameRun();
-        Assert.Contains(scenes, run.Probe("MainMenuTests.WatchedMenu", Then(NoProfile, "click ButtonExtras", "click " + button, "wait 1")));
+        Assert.Contains(scenes, run.Probe("MainMenuTests.WatchedMenu",
+            Then(NoProfile, "click ButtonExtras", "click " + button, "wait 1", "click ButtonBack", "wait 2")));
     }
 
     [Fact]

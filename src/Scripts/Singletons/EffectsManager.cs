@@ -9,18 +9,20 @@ public class EffectsManager : LocalSingletonBehaviour<EffectsManager>
     [SerializeField] private Image fadeImage;
     [SerializeField] private float fadeDuration = 0.5f;
 
-    // Pool indexes of the coin a client drops, of the money shown above a client who paid and of the combo shown.
+    // Pool indexes of the coin a client drops, of the money shown above a client who paid, of the combo shown and of
+    // an achievement shown at the level's end.
     [SerializeField] private int coinIndex;
     [SerializeField] private int successIndex;
     [SerializeField] private int comboIndex;
+    [SerializeField] private int achievmentIndex;
 
     private Coroutine fade;
     private bool isFading;
 
     private GameObject canvasUI;
-    // Coins from their drop until they are taken or gone; the success elements the pool has given.
+    // Coins from their drop until they are taken or gone; the success and achievement elements the pool has given.
     private readonly List<DropObject> drops = new List<DropObject>();
-    private readonly List<GameObject> successElements = new List<GameObject>();
+    private readonly List<GameObject> shownElements = new List<GameObject>();
 
     // The scene's UI canvas, parent of the flying UI elements.
     public GameObject CanvasUI
@@ -88,10 +90,7 @@ public class EffectsManager : LocalSingletonBehaviour<EffectsManager>
         GameObject element = LocalSingletonBehaviour<ObjectPool>.I.GetItem(successIndex, CanvasUI.transform);
         element.transform.position = client.SuccessTipPoint.transform.position;
         element.GetComponent<UISuccessClientElement>().Init(money);
-        if (!successElements.Contains(element))
-        {
-            successElements.Add(element);
-        }
+        AddShown(element);
     }
 
     // Tips by the client's mood.
@@ -114,16 +113,35 @@ public class EffectsManager : LocalSingletonBehaviour<EffectsManager>
         drops.Remove(drop.GetComponent<DropObject>());
     }
 
-    // Achievements are saved as they progress; the level shows nothing more of them.
+    // Each achievement that reached a new target during the level flies up, one under the other.
     public void ShowAchievments()
     {
+        string[] raised = LocalSingletonBehaviour<AchievementManager>.I.Raised.ToArray();
+        List<Achievment> achievments = GlobalSingletonBehaviour<UserData>.I.GetAchievments(raised);
+        for (int i = 0; i < achievments.Count; i++)
+        {
+            GameObject element = LocalSingletonBehaviour<ObjectPool>.I.GetItem(achievmentIndex, CanvasUI.transform);
+            element.transform.localPosition = Vector3.down * 100f * i;
+            element.GetComponent<UIAchievment>().Init(achievments[i]);
+            element.GetComponent<UIElementFlying>().Restore();
+            element.GetComponent<UIElementFlying>().StartFly();
+            AddShown(element);
+        }
     }
 
     // withLyingDrops: also count the coins that lie waiting to be taken, not only those falling or flying.
     public bool EffectsIsExist(bool withLyingDrops)
     {
-        return successElements.Exists(element => element.activeSelf) ||
+        return shownElements.Exists(element => element.activeSelf) ||
             drops.Exists(drop => withLyingDrops || !IsLying(drop));
+    }
+
+    private void AddShown(GameObject element)
+    {
+        if (!shownElements.Contains(element))
+        {
+            shownElements.Add(element);
+        }
     }
 
     private CoinObject GetCoin(ClientController client)

@@ -33,6 +33,9 @@ public class AchievementManager : LocalSingletonBehaviour<AchievementManager>
 		{ "buyallartifacts", new[] { 1 } }
 	};
 
+	// The names of the achievements that reached a new target in this scene, for the level's end to show.
+	public readonly List<string> Raised = new List<string>();
+
 	public static Achievment CreateAchievment(string name, List<int> progress)
 	{
 		return new Achievment(name, singleNames.Contains(name), targets[name].Select(value => new AchievmentTarget(value)).ToList(), progress);
@@ -47,6 +50,7 @@ public class AchievementManager : LocalSingletonBehaviour<AchievementManager>
 	{
 		AchievmentInfo info = (AchievmentInfo)notification.data;
 		Achievment achievment = GlobalSingletonBehaviour<UserData>.I.GetAchievments(new[] { info.Key })[0];
+		int reached = achievment.GetProggressValue();
 		if (achievment.Single)
 		{
 			if (achievment.Progress.Contains(info.DeltaProgress))
@@ -64,5 +68,9 @@ public class AchievementManager : LocalSingletonBehaviour<AchievementManager>
 			achievment.Progress[0] += info.DeltaProgress;
 		}
 		GlobalSingletonBehaviour<UserData>.I.SaveAchievment(achievment);
+		if (achievment.GetProggressValue() > reached && !Raised.Contains(info.Key))
+		{
+			Raised.Add(info.Key);
+		}
 	}
 }

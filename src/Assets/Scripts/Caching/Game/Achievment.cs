@@ -22,10 +22,15 @@ public class Achievment
         Progress = progress;
     }
 
+    // The items counted, or the sum.
+    public int Value
+    {
+        get { return Single ? Progress.Count : Progress.Sum(); }
+    }
+
     // The number of targets reached.
     public int GetProggressValue()
     {
-        int value = Single ? Progress.Count : Progress.Sum();
-        return Targets.Count(target => value >= target.Value);
+        return Targets.Count(target => Value >= target.Value);
     }
 }
