@@ -12,7 +12,7 @@ public static class ShopScene
 {
     // The plates, grouped as their PlateUpgradeParents are: a group sells one upgrade a visit. The shop tutorial lets
     // only collider 11 through: keep "KitchenStove1TraiesNum" the twelfth plate.
-    private static readonly string[][] PlateGroups =
+    public static readonly string[][] PlateGroups =
     {
         new[] { "Floor" }, new[] { "FloorCustomers" }, new[] { "Walls" }, new[] { "Furniture" },
         new[] { "Table01" }, new[] { "Table02" }, new[] { "Table03" }, new[] { "Table04" }, new[] { "Table05" },
@@ -236,13 +236,15 @@ public static class ShopScene
         GameObject go = Make.Object(key, shop);
         Image lockImage = Make.Image(go, "Lock");
         Make.Text(lockImage.gameObject, "TextLock");
+        Image openImage = Make.Image(go, "Open");
         var artifact = Make.Add<UIArtifact>(go,
             "keyArtifact", key, "levelUnlock", levelUnlock,
-            "artifactImage", Make.Image(go, "Image"), "lockImage", lockImage, "openImage", Make.Image(go, "Open"),
+            "artifactImage", Make.Image(go, "Image"), "lockImage", lockImage, "openImage", openImage,
             "textCost", Make.Text(go, "TextCost"), "imageCost", Make.Image(go, "CostIcon"),
             "spriteAvailable", Make.Sprite("Common/UI/Sprites/Shop/PlateAvailable"),
             "spriteUnavailable", Make.Sprite("Common/UI/Sprites/Shop/PlateUnavailable"));
-        Image plate = Make.Image(go, "ButtonBuy");
+        // The buy plate belongs to the open state, which a locked artifact hides.
+        Image plate = Make.Image(openImage.gameObject, "ButtonBuy");
         Make.Add<Button>(plate.gameObject).onClick.AddListener(artifact.Buy);
         Make.Set(artifact, "plateUpgrade", plate);
         return artifact;

@@ -1,6 +1,7 @@
 // The shop of world 1 as the player meets it: the plates and their previews, buying upgrades, the artifact shop,
 // starting the level, pause, and the shop tutorial of level 2.
 using System.Collections;
+using System.Linq;
 using Xunit;
 
 public class ShopTests
@@ -82,20 +83,32 @@ public class ShopTests
     {
         using var run = new GameRun();
         string output = Shop(run, "FourLevels", "click ButtonArtifact", "wait 1", "show Canvas/PanelArtifactShop/startmood",
-            "hover speedwaiter", "show CloudDescription", "click Canvas/PanelArtifactShop/speedwaiter/ButtonBuy",
+            "hover speedwaiter", "show CloudDescription", "click Canvas/PanelArtifactShop/speedwaiter/Open/ButtonBuy",
             "show PanelBuyArtifact", "click ButtonAccept", "show Canvas/PanelArtifactShop/speedwaiter", "show Piasters",
-            "click Canvas/PanelArtifactShop/speedwaiter/ButtonBuy", "show PanelBuyArtifact", "leave speedwaiter",
+            "click Canvas/PanelArtifactShop/speedwaiter/Open/ButtonBuy", "show PanelBuyArtifact", "leave speedwaiter",
             "click ButtonArtifactOk", "wait 1", "show PanelArtifactShop", "show ButtonStart");
-        Assert.Contains("TextLock \"Reach the goal of level 6 to unlock\"", output);
+        // A locked artifact hides its buy plate with the rest of its open state.
+        Assert.Contains("startmood\n  Lock\n    TextLock \"Reach the goal of level 6 to unlock\"\nCloudDescription", output);
         Assert.Contains("CloudDescription\n  TextDescription \"Running shoes: the waiter walks faster.\"\n", output);
         Assert.Contains("PanelBuyArtifact\n  TextName \"Buy artifact\"\n  TextDesc \"Running shoes: the waiter walks faster.\"\n", output);
-        Assert.Contains("speedwaiter\n  Image [speedwaiter]\n  Open\n  TextCost \"10\"\n  CostIcon\n  ButtonBuy [PlateUnavailable]\n"
+        Assert.Contains("speedwaiter\n  Open\n    ButtonBuy [PlateUnavailable]\n  Image [speedwaiter]\n  TextCost \"10\"\n  CostIcon\n"
             + "Piasters \"7\"\nunknown path: PanelBuyArtifact\n", output);
         Assert.EndsWith("unknown path: PanelArtifactShop\nButtonStart\n", output);
 
         string again = run.Play([.. Scenarios.ToShop, "show Piasters", "click ButtonArtifact", "wait 1",
             "show Canvas/PanelArtifactShop/speedwaiter/TextCost"]);
         Assert.EndsWith("Piasters \"7\"\nTextCost \"10\"\n", again);
+    }
+
+    // Level 5's shop offers plates of every kind of station, the juicers among them.
+    [Fact]
+    public void EveryPlateTheShopOffersHasItsDescription()
+    {
+        using var run = new GameRun();
+        string output = Shop(run, "FourLevels", [.. ShopScene.PlateGroups.SelectMany(group => group).SelectMany(key =>
+            new[] { "hover Upgrade" + key, "show Canvas/PanelBuy/TextDesc", "leave Upgrade" + key })]);
+        Assert.Contains("TextDesc \"", output);
+        Assert.DoesNotContain("TextDesc \"\"", output);
     }
 
     [Fact]
