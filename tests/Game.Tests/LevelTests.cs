@@ -117,7 +117,8 @@ public class LevelTests
         Assert.Contains("level 1 scores 90 tasks ServeCustomersTask piasters 5", run.Probe("LevelTests.Saved"));
     }
 
-    // The trophy screen then shows it too, key L there raises each achievement, and Back returns to the main menu.
+    // An achievement that level 1 raises is shown at its end, before the result; the trophy screen then shows it too,
+    // key L there raises each achievement, and Back returns to the main menu.
     [Fact]
     public void AnAchievementRaisedInTheLevelIsShownAtItsEndAndOnTheTrophyScreen()
     {

@@ -31,6 +31,7 @@ public class Achievment
     // The number of targets reached.
     public int GetProggressValue()
     {
-        return Targets.Count(target => Value >= target.Value);
+        int value = Value;
+        return Targets.Count(target => value >= target.Value);
     }
 }
