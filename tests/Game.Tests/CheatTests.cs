@@ -41,7 +41,7 @@ public class CheatTests
     {
         using var run = new GameRun();
         string output = run.PlayWith(Cheats, [.. Scenarios.ToLevel1(tipsOff: true),
-            "click ButtonStart", "wait 2", "click Table1", "wait 1", "key Y", "wait 1", "show Clocks",
+            "click ButtonStart", "wait 2", "click Table1", "wait 1", "key Y", "wait 0.5", "show Clocks",
             "show Restaurant/Tables/Table1/Client", "show Restaurant/Tables/Table2/Client/MoodMeter", "wait 45", "show PanelFinishFail"]);
         Assert.Contains("TextClients \"0\"\nClient\n  Shadow\n  Client01\n  PointDrop\n  Bubble [bubble]\n", Scenarios.Quiet(output));
         Assert.Contains("MoodMeter [mood7]\nPanelFinishFail\n", Scenarios.Quiet(output));

@@ -1,5 +1,6 @@
 // The game's core as the boot scene joins it: level and config data, profiles, progress and money, notifications.
 using System.Collections;
+using System.IO;
 using System.Linq;
 using Cyvatix.Profiles;
 using UnityEngine;
@@ -55,6 +56,13 @@ public class CoreTests
         Assert.Contains("empty fieldIsEmpty", output);
         Assert.Contains("Bob none", output);
         Assert.Contains("profiles Bob current Bob", run.Probe("CoreTests.ListProfiles"));
+
+        // A profile file cut short is put aside, not deleted.
+        string file = Path.Combine(run.DataPath, "Profiles", "Bob.profile");
+        byte[] cut = File.ReadAllBytes(file)[..20];
+        File.WriteAllBytes(file, cut);
+        Assert.Contains("profiles  current Bob", run.Probe("CoreTests.ListProfiles"));
+        Assert.Equal(cut, File.ReadAllBytes(file + ".bak"));
     }
 
     public static IEnumerator SaveProgress()

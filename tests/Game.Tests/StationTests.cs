@@ -23,6 +23,7 @@ public class StationTests
     public static IEnumerator Level6() => Level(6);
     public static IEnumerator Level10() => Level(10);
     public static IEnumerator Level15() => Level(15);
+    public static IEnumerator Level16() => Level(16);
     public static IEnumerator Level18() => Level(18);
     public static IEnumerator Level21() => Level(21);
     public static IEnumerator Level41() => Level(41);
@@ -110,6 +111,16 @@ public class StationTests
             "Items1\n    Item1 [Sauce01]", "Items1\n    Item1 [Meat01+Sauce01]", "Items1\n    Item1 [Meat01+Bread01+Sauce01]");
         Assert.DoesNotContain("SaucePipe2", output);
         Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void AnyBreadGoesOntoAMeatWithSauceLeftOnTheAdditionalTable()
+    {
+        using var run = new GameRun();
+        string output = PlayLevel(run, 16, "click IngredientsTableTray01", "click Burner01", "click SaucePipe1", "wait 6",
+            "click Burner01", "wait 1", "click AdditionalTableTray01", "wait 2", "click BreadPipe2", "wait 2",
+            "click AdditionalTableTray01", "wait 2", "show Inventory");
+        Assert.EndsWith("Items1\n    Item1 [Meat01+Bread02+Sauce01]\n", output);
     }
 
     [Fact]

@@ -19,10 +19,11 @@ public class BinData : MonoBehaviour
 			fileStream.Close();
 			return dataObject;
 		}
-		catch (Exception)
+		catch (Exception e)
 		{
 			fileStream.Close();
-			File.Delete(path);
+			Debug.LogException(e);
+			File.Move(path, path + ".bak", true);
 			return default;
 		}
 	}

@@ -542,6 +542,7 @@ public abstract class ClientController : RootObject
             completeOrders.Add(CurrentClient.Orders[i]);
             UpdateMood(CurrentClient.MoodFromWaiter,false);
             CurrentClient.Orders.Remove(CurrentClient.Orders[i]);
+            i--;
             if (CurrentClient.Orders.Count.Equals(0))
             {
                 StartCoroutine(Paying());

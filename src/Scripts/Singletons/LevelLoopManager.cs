@@ -78,7 +78,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
                 {
                     if (!goalSfxPlayed)
                     {
-                        AudioManager.Instance.PlaySound(ResourcesManager.I.GetSfx("complete_expert"));
+                        AudioManager.Instance.PlaySound(ResourcesManager.I.GetSfx("complete_goal"));
                         goalSfxPlayed = true;
                     }
                 }
@@ -86,7 +86,7 @@ public class LevelLoopManager : LocalSingletonBehaviour<LevelLoopManager>
                 {
                     if (!expertSfxPlayed)
                     {
-                        AudioManager.Instance.PlaySound(ResourcesManager.I.GetSfx("complete_goal"));
+                        AudioManager.Instance.PlaySound(ResourcesManager.I.GetSfx("complete_expert"));
                         expertSfxPlayed = true;
                     }
                 }

@@ -109,6 +109,7 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
                 {
                     clientsQueue[tables[iTable].Number].Enqueue(table.Clients[clientId]);
                     table.Clients.Remove(table.Clients[clientId]);
+                    clientId--;
                 }
             }
         }
@@ -149,7 +150,7 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
             float currentDelay = 0;
             while (currentDelay <= client.Delay)
             {
-                currentDelay += UnityEngine.Time.fixedDeltaTime;
+                currentDelay += UnityEngine.Time.deltaTime;
                 yield return null;
             }
 

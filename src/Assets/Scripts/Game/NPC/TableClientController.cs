@@ -227,8 +227,9 @@ public class TableClientController : ClientController, IClientController
 		    return;
 	    }
 
-	    foreach (ClientOrder order in CurrentClient.Orders)
+	    foreach (ClientOrder order in CurrentClient.Orders.ToArray())
 	    {
+		    CurrentClient.Orders.Remove(order);
 		    completeOrders.Add(order);
 		    NotificationCenter.DefaultCenter().PostNotification(this, "OnOrderCompleted", order);
 		    UpdateMood(CurrentClient.MoodFromWaiter);
