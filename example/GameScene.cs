@@ -35,6 +35,7 @@ public static class GameScene
         var agent = Make.Add<AgentController>(waiter, "agent", Make.Add<NavMeshAgent>(waiter, "speed", 600f), "baseSpeed", 600f);
         GameObject waiterView = Make.Object("WaiterView", waiter);
         Make.Object("Tray01", waiterView);
+        Make.Add<SpriteRenderer>(waiterView);
         var character = Make.Add<CharacterSpriteController>(waiterView,
             "agent", waiter.transform,
             "anim", Make.Add<Animator>(waiterView),

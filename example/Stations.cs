@@ -34,7 +34,7 @@ public static class Stations
             KitchenStove(root),
             Bar(root),
             AdditionalTable(root),
-            Make.Add<FreezerController>(At("Freezer", root, -300f, BackRow), "nameObject", "Freezer", "spawn", true),
+            Freezers(root),
             Make.Add<StandController>(At("Sauces1", root, 0f, BackRow), "nameObject", "Sauces1"),
             Make.Add<StandController>(At("Bread1", root, 200f, BackRow), "nameObject", "Bread1"),
             Firework(root),
@@ -197,6 +197,16 @@ public static class Stations
             "addedValue", 1000000);
     }
 
+    // The freezer (keys Freezer1 and Freezer2) puts the prefab of its levels in place, keeping its Target (tagged
+    // ControllerUtil), where the waiter stands to use either freezer.
+    private static FreezerController Freezers(GameObject root)
+    {
+        GameObject freezer = At("Freezer", root, -300f, BackRow);
+        Transform target = Target(freezer);
+        target.tag = "ControllerUtil";
+        return Make.Add<FreezerController>(freezer, "nameObject", "Freezer", "spawn", true, "Target", target);
+    }
+
     // The firework (key Firework1): the controller shows its view and puts the prefab of its level in place.
     private static FireworkController Firework(GameObject root)
     {
@@ -292,19 +302,16 @@ public static class Stations
                 "effectFilled", Make.Object("EffectFilled", firework, false),
                 "pointBar", At("PointBar", firework, 0f, 100f));
         }
-        // Freezer_{Freezer1}{Freezer2}, and under "Freezer {Freezer1}{Freezer2}" for the shop's preview.
+        // Freezer_{Freezer1}{Freezer2}.
         for (int second = 0; second <= 2; second++)
         {
             for (int first = 1; first <= 2; first++)
             {
-                foreach (string separator in new[] { "_", " " })
+                GameObject prefab = Prefab(world, "Freezer", $"Freezer_{first}{second}");
+                Freezer(prefab, "Freezer lvl " + first, first, 0f);
+                if (second > 0)
                 {
-                    GameObject prefab = Prefab(world, "Freezer", $"Freezer{separator}{first}{second}");
-                    Freezer(prefab, "Freezer lvl " + first, first, 0f);
-                    if (second > 0)
-                    {
-                        Freezer(prefab, "Freezer2 lvl " + second, second, 80f);
-                    }
+                    Freezer(prefab, "Freezer2 lvl " + second, second, 80f);
                 }
             }
         }
@@ -337,13 +344,12 @@ public static class Stations
         Make.Add<StandObject>(stand, "pipes", pipes, "useClose", false);
     }
 
-    // A freezer of a level (Freezer1_{level}.WorkDuration) adds ice to a juice.
+    // A freezer of a level (Freezer1_{level}.WorkDuration) adds ice to a juice; its controller gives it its Target.
     private static void Freezer(GameObject prefab, string name, int upgrade, float x)
     {
         GameObject freezer = At(name, prefab, x, 0f);
         Make.Add<FreezerObject>(freezer,
             "nameObject", name,
-            "target", Target(freezer),
             "anim", Make.Add<Animator>(Make.Object("View", freezer)),
             "pointProgressBar", At("PointProgressBar", freezer, 0f, 60f),
             "upgradeValue", upgrade,

@@ -2,6 +2,8 @@
 // starting the level, pause, and the shop tutorial of level 2.
 using System.Collections;
 using System.Linq;
+using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 
 public class ShopTests
@@ -12,6 +14,25 @@ public class ShopTests
         yield return Scenarios.Profile(tipsOff: false, Scenarios.Scores(40, 60, 50, 55));
         UserData.I.Piasters = 12;
         UserData.I.SavePiasters();
+    }
+
+    // Levels 1–18 passed and 5 piasters: the shop of level 19, whose dog's speed is logged once its artifact is bought.
+    public static IEnumerator DogArtifact()
+    {
+        yield return Scenarios.Passed(18, 10000, tipsOff: true);
+        UserData.I.Piasters = 5;
+        UserData.I.SavePiasters();
+        Scenarios.Lasting<StationTests.LevelProbe>().StartCoroutine(DogSpeedOnceBought());
+        TransitionManager.I.GoShop(19);
+    }
+
+    private static IEnumerator DogSpeedOnceBought()
+    {
+        while (UserData.I.GetArtifact("speeddog") < 0)
+        {
+            yield return null;
+        }
+        Debug.Log("dog speed " + GameObject.Find("Dog1").GetComponent<NavMeshAgent>().speed.ToString("0"));
     }
 
     // Level 1 passed with $40: the shop of level 2 teaches buying the second burner.
@@ -31,7 +52,8 @@ public class ShopTests
         string output = Shop(run, "FourLevels", "show PanelPigText", "show Plates", "hover UpgradeKitchenStove1TraiesNum",
             "show Burner02", "show PanelBuy", "leave UpgradeKitchenStove1TraiesNum", "show Burner02", "show PanelBuy",
             "hover UpgradeAddTraiesNum", "show AdditionalTableTray02", "leave UpgradeAddTraiesNum", "show AdditionalTableTray02",
-            "show AdditionalTableTray01");
+            "show AdditionalTableTray01", "hover UpgradeFreezer2", "show Stations/Freezer", "leave UpgradeFreezer2",
+            "show Stations/Freezer");
         Assert.Contains("PanelPigText \"$ 205\"", output);
         Assert.Contains("UpgradeKitchenStove1TraiesNum [PlateAvailable]", output);
         Assert.Contains("UpgradeTable03 [PlateAvailable]", output);
@@ -42,6 +64,7 @@ public class ShopTests
         Assert.Contains("unknown path: Burner02\nunknown path: PanelBuy\n", output);
         Assert.Contains("\nAdditionalTableTray02\n", output);
         Assert.Contains("unknown path: AdditionalTableTray02\nAdditionalTableTray01\n", output);
+        Scenarios.InOrder(output, "Freezer_11(Clone)\n    Freezer lvl 1", "Freezer2 lvl 1", "Freezer_10(Clone)\n    Freezer lvl 1");
     }
 
     [Fact]
@@ -109,6 +132,15 @@ public class ShopTests
             new[] { "hover Upgrade" + key, "show Canvas/PanelBuy/TextDesc", "leave Upgrade" + key })]);
         Assert.Contains("TextDesc \"", output);
         Assert.DoesNotContain("TextDesc \"\"", output);
+    }
+
+    [Fact]
+    public void TheDogsArtifactSpeedsTheDogUpAtOnce()
+    {
+        using var run = new GameRun();
+        string output = run.Probe("ShopTests.DogArtifact", "wait 4", "click ButtonArtifact", "wait 1",
+            "click Canvas/PanelArtifactShop/speeddog/Open/ButtonBuy", "click ButtonAccept", "wait 1");
+        Assert.Contains("dog speed 550\n", output);
     }
 
     [Fact]

@@ -56,6 +56,51 @@ public class StationTests
         GameObject.Find("Blender1").GetComponent<BlenderObject>().FailedCallback();
     }
 
+    // Once the level has a T, changes it.
+    private static IEnumerator Change<T>(System.Action<T> change) where T : Object
+    {
+        while (Object.FindObjectOfType<T>() == null)
+        {
+            yield return null;
+        }
+        change(Object.FindObjectOfType<T>());
+    }
+
+    // The level, with a T of it changed once it is there.
+    private static IEnumerator LevelWith<T>(int number, System.Action<T> change) where T : Object
+    {
+        Scenarios.Lasting<LevelProbe>().StartCoroutine(Change(change));
+        yield return Level(number);
+    }
+
+    // Level 4, where the freezer is set up once more, as a shop's preview does.
+    public static IEnumerator FreezerSetUpAgain() => LevelWith<FreezerObject>(4, freezer => freezer.Init());
+
+    // Level 3, where the bar has no grill effect of its own and takes one from the pool.
+    public static IEnumerator BarWithoutGrill() =>
+        LevelWith<BarController>(3, bar => Make.Set(bar, "_grillEffect", null, "_needGrillEffect", true));
+
+    // Level 4, where the waiter has no sorting group and each turn of the waiter is logged.
+    public static IEnumerator WaiterWithoutSortingGroup() => LevelWith<CharacterSpriteController>(4, waiter =>
+    {
+        waiter.sortingGroup = null;
+        Scenarios.Lasting<LevelProbe>().StartCoroutine(Turns(waiter.transform));
+    });
+
+    private static IEnumerator Turns(Transform waiter)
+    {
+        float facing = 0f;
+        while (true)
+        {
+            if (waiter.localScale.x != facing)
+            {
+                facing = waiter.localScale.x;
+                Debug.Log(facing > 0f ? "waiter faces right" : "waiter faces left");
+            }
+            yield return null;
+        }
+    }
+
     private static int Count(string output, string part) => output.Split(part).Length - 1;
 
     private static string PlayLevel(GameRun run, int number, params string[] commands) =>
@@ -89,14 +134,39 @@ public class StationTests
         Assert.DoesNotContain("Exception", output);
     }
 
-    [Fact]
-    public void TheFreezerAddsIceToAJuiceAndGivesItBack()
+    [Theory]
+    [InlineData("Level4")]
+    [InlineData("FreezerSetUpAgain")]
+    public void TheFreezerAddsIceToAJuiceAndGivesItBack(string scenario)
     {
         using var run = new GameRun();
-        string output = PlayLevel(run, 4, "wait 1", "click Blender2", "wait 4", "click JuicerTray2", "click Freezer lvl 1",
-            "wait 1.5", "show CanvasUI", "show Inventory", "wait 3", "click Freezer lvl 1", "wait 1", "show Inventory");
+        string output = Scenarios.PlayLevel(run, "StationTests." + scenario, "wait 1", "click Blender2", "wait 4",
+            "click JuicerTray2", "click Freezer lvl 1", "wait 1.5", "show CanvasUI", "show Inventory", "wait 3",
+            "click Freezer lvl 1", "wait 1", "show Inventory");
         Scenarios.InOrder(output, "FreezerProgressBar(Clone) [freezer_progress", "Icon [Fruit02+Juice+Ice]\nInventory\n",
             "Items1\n    Item1 [Fruit02+Juice+Ice]");
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    [Fact]
+    public void ABarWithoutAGrillEffectOfItsOwnGrillsWithOneFromThePool()
+    {
+        using var run = new GameRun();
+        string output = Scenarios.PlayLevel(run, "StationTests.BarWithoutGrill", "click Plate01", "wait 1.5", "show ObjectPool",
+            "wait 3", "show BarTray01");
+        Scenarios.InOrder(output, "GrillEffect(Clone)", "BarTray01\n  Target\n  Dish [Meat01]");
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    // The waiter crosses the bar's depth to the freezer and back, and keeps facing right once it stops at the trash bin.
+    [Fact]
+    public void AWaiterWithoutASortingGroupWalksBehindTheBarAndKeepsFacingWhereItWent()
+    {
+        using var run = new GameRun();
+        string output = Scenarios.PlayLevel(run, "StationTests.WaiterWithoutSortingGroup", "click Freezer lvl 1", "wait 2",
+            "click Trashbin", "wait 3");
+        Scenarios.InOrder(output, "waiter faces left", "waiter faces right");
+        Assert.DoesNotContain("waiter faces left", output.Substring(output.LastIndexOf("waiter faces right")));
         Assert.DoesNotContain("Exception", output);
     }
 

@@ -624,8 +624,8 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
                     skillMeterData.Value = Convert.ToInt32(ConfigsData.I.GetObjectPropertieValue(nextId, "WorkDuration"));
                     skillMeterData.DemoValue = Convert.ToInt32(ConfigsData.I.GetObjectPropertieValue(currentId, "WorkDuration"));
                     skillMeterData.MaxValue = Convert.ToInt32(ConfigsData.I.GetObjectPropertieValue(currentId, "WorkDuration"));
+                    skillMeterData.Type = SkillMeterData.Types.Speed;
                 }
-                skillMeterData.Type = SkillMeterData.Types.Speed;
                 break;
             // Upgrade 16 //
             case "JuicerTraies":
@@ -694,8 +694,8 @@ public class PlateUpgradeObject : MonoBehaviour, IPointerClickHandler, IPointerE
             case "Firework1":
                 skillMeterData.Value = Convert.ToInt32(ConfigsData.I.GetObjectPropertieValue(string.Format("{0}_{1}", idUpgrade, 1), "Cooldown"))
                                         - Convert.ToInt32(ConfigsData.I.GetObjectPropertieValue(currentId, "Cooldown")) + 10;
-                skillMeterData.DemoValue = skillMeterData.Value + Convert.ToInt32(ConfigsData.I.GetObjectPropertieValue(string.Format("{0}_{1}", idUpgrade, 1), "Cooldown"))
-                                        - Convert.ToInt32(ConfigsData.I.GetObjectPropertieValue(currentId, "Cooldown")) + 10;
+                skillMeterData.DemoValue = skillMeterData.Value + Convert.ToInt32(ConfigsData.I.GetObjectPropertieValue(currentId, "Cooldown"))
+                                        - Convert.ToInt32(ConfigsData.I.GetObjectPropertieValue(nextId, "Cooldown"));
                 skillMeterData.MaxValue = 30;
                 skillMeterData.Type = SkillMeterData.Types.Speed;
                 break;

@@ -108,7 +108,7 @@ public class BarController : ObjectController, IUpgradeObject
 		string name = upgradeValue.Name;
 		if (name == "Bar1Speed")
 		{
-			this.SetTimeMultiplier(upgradeValue.Value);
+			this.SetTimeMultiplier(Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(string.Format("{0}_{1}", "Bar1Speed", upgradeValue.Value), "TimeMultiplier")));
 		}
 	}
 
@@ -172,17 +172,17 @@ public class BarController : ObjectController, IUpgradeObject
 					this.RemoveDessertIndicator(tempCurrentCookingOrder.Ingredient);
 				}
 				this.cooking = true;
+				if (this._grillEffect == null && this._needGrillEffect)
+				{
+					this._grillEffect = LocalSingletonBehaviour<ObjectPool>.I.GetItem(10);
+					this._grillEffect.SetActive(true);
+				}
 				if (tempCurrentCookingOrder.OrderType == OrderType.Dessert)
 				{
 					this._dessertEffect.SetActive(true);
 				}
 				else
 				{
-					this._grillEffect.SetActive(true);
-				}
-				if (this._grillEffect == null && this._needGrillEffect)
-				{
-					this._grillEffect = LocalSingletonBehaviour<ObjectPool>.I.GetItem(10);
 					this._grillEffect.SetActive(true);
 				}
 				foreach (BarPlate allBarPlate in this.BarPlates)
@@ -208,7 +208,7 @@ public class BarController : ObjectController, IUpgradeObject
 					this.progressBar.value = deltaTime / timeCooking;
 					yield return null;
 				}
-				if (!this.AnyPlaceIsFree() && this.orderQueue.Count >= 0)
+				if (!this.AnyPlaceIsFree() && this.orderQueue.Count == 0)
 				{
 					NotificationCenter.DefaultCenter().PostNotification(this, "OnOrdersQueueEmpty");
 				}

@@ -46,7 +46,7 @@ public class BarPlate : InteractiveObject, INotificationCallback
 	{
 		if (this.CurrentCookPlate == this)
 		{
-			while (this.pointers.Count >= 1)
+			while (this.pointers.Count > 1)
 			{
 				this.CleanPointer();
 			}

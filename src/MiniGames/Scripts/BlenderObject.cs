@@ -111,6 +111,7 @@ public class BlenderObject : CookingObject, INotificationCallback
 		if (this.progressBar != null && this.progressBar.gameObject != null)
 		{
 			UnityEngine.Object.Destroy(this.progressBar.gameObject);
+			this.progressBar = null;
 		}
 	}
 

@@ -132,6 +132,7 @@ public class BurnerObject : CookingObject, INotificationCallback
 		if (this.progressBar != null && this.progressBar.gameObject != null)
 		{
 			UnityEngine.Object.Destroy(this.progressBar.gameObject);
+			this.progressBar = null;
 		}
 	}
 

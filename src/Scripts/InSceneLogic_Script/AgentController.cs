@@ -41,6 +41,7 @@ public class AgentController : MonoBehaviour
 	void Awake()
 	{
 		ApplySpeed ();
+		NotificationCenter.DefaultCenter ().AddObserver (this, "OnArtifactBought");
 	}
 
 	void ApplySpeed()

@@ -123,11 +123,11 @@ public class TrayObject : InteractiveObject, INotificationCallback
 		}
 		if (this.anim != null)
 		{
-			this.anim.SetInteger("type", 0);
 			if (this.anim.GetInteger("type") > 0)
 			{
 				this.anim.SetTrigger("Work");
 			}
+			this.anim.SetInteger("type", 0);
 		}
 		if (!string.IsNullOrEmpty(this.callback))
 		{

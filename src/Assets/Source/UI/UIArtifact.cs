@@ -166,11 +166,10 @@ public class UIArtifact : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
 
         if (isAccept)
         {
-            NotificationCenter.DefaultCenter().PostNotification(this, "OnArtifactBought");
-
             GlobalSingletonBehaviour<UserData>.I.Piasters -= GetCostUpgrade();
             GlobalSingletonBehaviour<UserData>.I.SavePiasters();
             GlobalSingletonBehaviour<UserData>.I.SaveArtifact(keyArtifact, upgradeValue + 1);
+            NotificationCenter.DefaultCenter().PostNotification(this, "OnArtifactBought");
 
             if(PlayerPrefs.GetInt(keyArtifact) == 0)
             {

@@ -21,6 +21,7 @@ public class CharacterSpriteController : MonoBehaviour
     {
         if (pivotSort == null)
             pivotSort = gameObject;
+        _sprite = GetComponent<SpriteRenderer>();
 
         StartCoroutine(ChangeIdleAnim());
         lastPos = transform.position;
@@ -79,7 +80,8 @@ public class CharacterSpriteController : MonoBehaviour
         if (doAnything)
             return;
 
-        transform.localScale = dir.x > 0 ? rightScale : leftScale;
+        if (dir.x != 0)
+            transform.localScale = dir.x > 0 ? rightScale : leftScale;
 
         if (dir.magnitude > 0)
         {

@@ -26,6 +26,7 @@ public class DogSpriteController : MonoBehaviour
 	{
 		if (pivotSort == null)
 			pivotSort = gameObject;
+		_sprite = GetComponent<SpriteRenderer>();
 		StartCoroutine(ChangeIdleAnim());
 		lastPos = transform.position;
 
@@ -98,7 +99,8 @@ public class DogSpriteController : MonoBehaviour
 
 	public void Animate(Vector3 dir)
 	{
-		transform.localScale = dir.x > 0 ? rightScale : leftScale;
+		if (dir.x != 0)
+			transform.localScale = dir.x > 0 ? rightScale : leftScale;
 		if (dir.magnitude > 0)
 		{
 			anim.SetBool("Run", true);

@@ -98,10 +98,10 @@ public class FreezerController : ObjectController, IUpgradeObject
 		upgrades.Clear();
 		int valueUpgradeWithName = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer1");
 		int valueUpgradeWithName2 = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer2");
+		upgrades.Add("Freezer1", valueUpgradeWithName);
+		upgrades.Add("Freezer2", valueUpgradeWithName2);
 		if (valueUpgradeWithName != 0)
 		{
-			upgrades.Add("Freezer1", valueUpgradeWithName);
-			upgrades.Add("Freezer2", valueUpgradeWithName2);
 			InstancePrefab(nameObject + "_" + GetUpgradeKey(), isPartInit: true);
 		}
 	}
@@ -170,6 +170,7 @@ public class FreezerController : ObjectController, IUpgradeObject
 				if ((bool)gameObject.GetComponent<FreezerObject>())
 				{
 					gameObject.GetComponent<FreezerObject>().Init();
+					gameObject.GetComponent<FreezerObject>().Target = Target;
 					freezers.Add(gameObject.GetComponent<FreezerObject>());
 				}
 			}
@@ -232,10 +233,10 @@ public class FreezerController : ObjectController, IUpgradeObject
 		upgrades.Clear();
 		int valueUpgradeWithName = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer1");
 		int valueUpgradeWithName2 = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer2");
+		upgrades.Add("Freezer1", valueUpgradeWithName);
+		upgrades.Add("Freezer2", valueUpgradeWithName2);
 		if (valueUpgradeWithName != 0)
 		{
-			upgrades.Add("Freezer1", valueUpgradeWithName);
-			upgrades.Add("Freezer2", valueUpgradeWithName2);
 			InstancePrefab(nameObject + "_" + GetUpgradeKey(), isPartInit: false);
 		}
 	}
@@ -249,12 +250,12 @@ public class FreezerController : ObjectController, IUpgradeObject
 		Debug.Log(upgradeValue.Name + " " + upgradeValue.Value);
 		if (upgradeValue.Name.Equals("Freezer1"))
 		{
-			InstancePrefab(nameObject + " " + GetUpgradeKey(), isPartInit: false);
+			InstancePrefab(nameObject + "_" + GetUpgradeKey(), isPartInit: false);
 			return;
 		}
 		if (upgradeValue.Name.Equals("Freezer2"))
 		{
-			InstancePrefab(nameObject + " " + GetUpgradeKey(), isPartInit: false);
+			InstancePrefab(nameObject + "_" + GetUpgradeKey(), isPartInit: false);
 			return;
 		}
 		int value = upgradeValue.Value;

@@ -57,6 +57,7 @@ public class FreezerObject : CookingObject, INotificationCallback
 		if (progressBar != null && progressBar.gameObject != null)
 		{
 			Object.Destroy(progressBar.gameObject);
+			progressBar = null;
 		}
 	}
 

@@ -135,6 +135,7 @@ public class DogController : InteractiveObject, IUpgradeObject
         NotificationCenter.DefaultCenter().AddObserver(this, "OnTrayClear");
         NotificationCenter.DefaultCenter().AddObserver(this, "OrderShowed");
         NotificationCenter.DefaultCenter().AddObserver(this, "SetActiveAllObjects");
+        NotificationCenter.DefaultCenter().AddObserver(this, "OnArtifactBought");
 
         if (upgradeValue == 0)
         {
@@ -215,6 +216,7 @@ public class DogController : InteractiveObject, IUpgradeObject
                             burner.RobotTakeDish();
                             RemoveJuice(_takedIngredient);
                             _robotState = RobotState.PutDish;
+                            TargetToMove = _additionalTableController.transform;
                             return;
                         }
                         break;

@@ -129,7 +129,7 @@ public class KitchenStoveController : ObjectController, IUpgradeObject
                 SetBurners(upgradeValue.Value);
                 break;
             case "KitchenStove1Speed":
-                SetTimeMultiplier(upgradeValue.Value);
+                SetTimeMultiplier(Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(string.Format("KitchenStove1Speed_{0}", upgradeValue.Value), "TimeMultiplier")));
                 break;
             default:
                 break;
