@@ -90,6 +90,24 @@ public class MapTests
         Scenarios.InOrder(shop, "TextLevel \"Level 2\"\n", "scene 11 to 3\n");
     }
 
+    // A comic frame whose animation is not its Animation's default clip, played backwards.
+    public static IEnumerator FrameOfAnotherClip()
+    {
+        var animation = new GameObject("Frame").AddComponent<Animation>();
+        animation.clip = new AnimationClip { name = "FrameIn", length = 1f };
+        animation.AddClip(new AnimationClip { length = 1f }, "FrameOut");
+        Make.Add<ComicsFrame>(animation.gameObject, "nameAnimation", "FrameOut", "animationComponent", animation).PlayAnimation(true);
+        Debug.Log("FrameOut playing " + animation.IsPlaying("FrameOut") + ", FrameIn playing " + animation.IsPlaying("FrameIn"));
+        yield break;
+    }
+
+    [Fact]
+    public void AComicFramePlaysItsOwnAnimation()
+    {
+        using var run = new GameRun();
+        Assert.Contains("FrameOut playing True, FrameIn playing False\n", run.Probe("MapTests.FrameOfAnotherClip"));
+    }
+
     [Fact]
     public void AComicAfterAWorldLeadsToTheNextWorldsComicAndThenItsLevel()
     {

@@ -26,13 +26,13 @@ public class ComicsFrame : MonoBehaviour
         {
             animationComponent[nameAnimation].normalizedTime = 1f;
             animationComponent[nameAnimation].speed = REVERSE_SPEED;
-            animationComponent.Play(PlayMode.StopAll);
+            animationComponent.Play(nameAnimation, PlayMode.StopAll);
         }
         else
         {
             animationComponent[nameAnimation].normalizedTime = 0f;
             animationComponent[nameAnimation].speed = NORMAL_SPEED;
-            animationComponent.Play(PlayMode.StopAll);
+            animationComponent.Play(nameAnimation, PlayMode.StopAll);
         }
     }
 

@@ -65,7 +65,7 @@ public class ComicsPage : MonoBehaviour
     {
         if (Application.isMobilePlatform)
         {
-            while (!Input.touchCount.Equals(0)) 
+            while (Input.touchCount.Equals(0)) 
                 yield return null;
             yield break;
         }

@@ -133,7 +133,7 @@ namespace Cyvatix.Localization {
         public EventLanguage OnChangeLanguage = new EventLanguage();
 
         public static bool Initialize(Project project, bool doUseSystemLanguage) {
-            instance.project = project;
+            instance.Project = project;
             instance.m_doUseSystemLanguage = doUseSystemLanguage;
 
             instance.isInitialize = true;

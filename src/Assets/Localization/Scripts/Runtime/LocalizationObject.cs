@@ -26,6 +26,10 @@ namespace Cyvatix.Localization {
             LocalizationManager.Instance.OnChangeLanguage.AddListener(HandleChangeLanguage);
         }
 
+        protected virtual void OnDestroy() {
+            LocalizationManager.Instance.OnChangeLanguage.RemoveListener(HandleChangeLanguage);
+        }
+
         private void HandleChangeLanguage(string language) {
             UpdateValue();
         }
