@@ -166,7 +166,8 @@ namespace Cyvatix.PanelSystem {
             }
         }
         private void SetInteractiveOpenedPages(bool isActive) {
-            foreach (var openedPage in m_openPagesList) {
+            // Made interactive again from the topmost modal page up: the pages beneath it stay blocked.
+            foreach (var openedPage in m_openPagesList.Skip(isActive ? m_openPagesList.FindLastIndex(x => x.IsModal) : 0)) {
                 foreach(UiPanel panel in openedPage.Page.Panels) {
                     panel.SetInteractive(isActive);
                 }
@@ -187,11 +188,11 @@ namespace Cyvatix.PanelSystem {
         private void ClosePage(UiPage page, Dictionary<string, string> triggers, System.Action onBeforeClose = null) {
             if (page.IsOpen) {
                 OpenPageInfo openedPageInfo = Instance.m_openPagesList.FirstOrDefault(x => x.Page.Name == page.Name);
+                Instance.DeleteFromOpens(page);
                 if (openedPageInfo != null && openedPageInfo.IsModal) {
                     Instance.SetInteractiveOpenedPages(true);
                 }
 
-                Instance.DeleteFromOpens(page);
                 page.Close(triggers);
                 StartCoroutine(Wait(false, page, onBeforeClose));
             }

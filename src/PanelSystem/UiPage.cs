@@ -23,7 +23,7 @@ namespace Cyvatix.PanelSystem {
         }
 
         public void UpdateInfoPanels() {
-            IEnumerable<UiPanel> items = Panels.Where(x => x.IsShowed);
+            IEnumerable<UiPanel> items = Panels;
 
             m_panelsInfoList = new UiPanelInfo[items.Count()];
             int arrIndex = 0;
@@ -44,7 +44,7 @@ namespace Cyvatix.PanelSystem {
         }
 
         public void Open(Dictionary<string, string> triggers) {
-            UiController.Instance.StartCoroutine(WaitAllShowing(triggers.Count()));
+            UiController.Instance.StartCoroutine(WaitAllShowing(Panels.Count(x => x.IsShowed || triggers.ContainsKey(x.name))));
             foreach (KeyValuePair<string, string> l_trigger in triggers) {
                 UiPanel panel = Panels.FirstOrDefault(x => x.name == l_trigger.Key);
                 if (panel != null) {
@@ -54,12 +54,12 @@ namespace Cyvatix.PanelSystem {
         }
         public void Close(Dictionary<string, string> triggers) {
             UiController.Instance.StartCoroutine(WaitAllUnshowing(
-                triggers.Count(x => m_panelsNameList.FirstOrDefault(y => y == x.Key) == null)));
+                Panels.Count(x => !x.IsShowed || triggers.ContainsKey(x.name) && m_panelsNameList.FirstOrDefault(y => y == x.name) == null)));
 
             foreach (KeyValuePair<string, string> l_trigger in triggers) {
                 UiPanel l_panel = Panels.FirstOrDefault(x => x.name == l_trigger.Key);
                 if (l_panel == null) {
-                    return;
+                    continue;
                 }
                 if (m_panelsNameList.Contains(l_panel.name)) {
                     if (m_panelsInfoList.FirstOrDefault(x => x.Panel.name == l_panel.name) != null) {

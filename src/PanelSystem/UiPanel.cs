@@ -23,6 +23,7 @@ namespace Cyvatix.PanelSystem {
 
         private Animator m_animator;
         private UiPanelEvents m_events;
+        private bool m_isShowCalled;
 
         public void Show(string trigger) {
             if (IsShowed) {
@@ -30,6 +31,7 @@ namespace Cyvatix.PanelSystem {
             }
 
             StopAllCoroutines();
+            m_isShowCalled = true;
             gameObject.SetActive(true);
             if (string.IsNullOrEmpty(trigger)) {
                 Debug.LogError("Trigger cannot be empty");
@@ -98,7 +100,10 @@ namespace Cyvatix.PanelSystem {
         private void Awake() {
             m_animator = gameObject.GetComponent<Animator>();
             m_events = gameObject.GetComponent<UiPanelEvents>();
-            gameObject.SetActive(false);
+            // A panel first woken by Show stays active.
+            if (!m_isShowCalled) {
+                gameObject.SetActive(false);
+            }
         }
     }
 }
