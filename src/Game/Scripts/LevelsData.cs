@@ -46,91 +46,91 @@ public class LevelsData : GlobalSingletonBehaviour<LevelsData>
 		{
 			serializedJSON = File.ReadAllText(Application.streamingAssetsPath + "/Levels/Levels.txt");
 		}
-		JSON jSON = new JSON();
-		jSON.serialized = serializedJSON;
-		JSON[] array = _arrayJson = jSON.ToArray<JSON>("levels");
+		JSON json = new JSON();
+		json.serialized = serializedJSON;
+		JSON[] levelsJson = _arrayJson = json.ToArray<JSON>("levels");
 		Levels = new Dictionary<int, Level>();
-		int num = array.Length;
-		int num2 = 0;
-		int num3 = 0;
-		int num4 = 0;
-		int num5 = 0;
-		int num6 = 0;
-		int num7 = 0;
-		int num8 = 0;
-		int num9 = 0;
-		int num10 = 0;
-		int num11 = 0;
-		for (int i = 0; i < num; i++)
+		int levelCount = levelsJson.Length;
+		int number = 0;
+		int time = 0;
+		int goal = 0;
+		int expert = 0;
+		int maxBonus = 0;
+		int type = 0;
+		int arrivalTime = 0;
+		int delay = 0;
+		int upgradeValue = 0;
+		int taskValue = 0;
+		for (int i = 0; i < levelCount; i++)
 		{
-			num2 = array[i].ToInt("number");
-			num3 = array[i].ToInt("time");
-			num4 = array[i].ToInt("goal");
-			num5 = array[i].ToInt("expert");
-			num6 = array[i].ToInt("maxBonus");
-			List<Table> list = new List<Table>();
+			number = levelsJson[i].ToInt("number");
+			time = levelsJson[i].ToInt("time");
+			goal = levelsJson[i].ToInt("goal");
+			expert = levelsJson[i].ToInt("expert");
+			maxBonus = levelsJson[i].ToInt("maxBonus");
+			List<Table> tables = new List<Table>();
 			Dictionary<string, int> upgrades = new Dictionary<string, int>();
 			Dictionary<string, int> bonusTasks = new Dictionary<string, int>();
-			JSON[] array2 = array[i].ToArray<JSON>("tables");
-			JSON[] array3 = array[i].ToArray<JSON>("upgrades");
-			JSON[] array4 = array[i].ToArray<JSON>("bonusTasks");
-			for (int j = 0; j < array2.Length; j++)
+			JSON[] tablesJson = levelsJson[i].ToArray<JSON>("tables");
+			JSON[] upgradesJson = levelsJson[i].ToArray<JSON>("upgrades");
+			JSON[] bonusTasksJson = levelsJson[i].ToArray<JSON>("bonusTasks");
+			for (int j = 0; j < tablesJson.Length; j++)
 			{
-				string tag = array2[j].ToString("tag");
-				int num13 = array2[j].ToInt("number");
-				if (TableIsExist(list, num13))
+				string tag = tablesJson[j].ToString("tag");
+				int tableNumber = tablesJson[j].ToInt("number");
+				if (TableIsExist(tables, tableNumber))
 				{
 					continue;
 				}
-				List<Client> list2 = new List<Client>();
-				JSON[] array5 = array2[j].ToArray<JSON>("customers");
-				for (int k = 0; k < array5.Length; k++)
+				List<Client> clients = new List<Client>();
+				JSON[] customersJson = tablesJson[j].ToArray<JSON>("customers");
+				for (int k = 0; k < customersJson.Length; k++)
 				{
-					num7 = array5[k].ToInt("type");
-					num8 = array5[k].ToInt("time");
-					num9 = array5[k].ToInt("delay");
-					List<string> list3 = ((IEnumerable)array5[k].ToArray<string>("orders")).OfType<string>().ToList();
-					List<ClientOrder> list4 = new List<ClientOrder>();
-					for (int l = 0; l < list3.Count; l++)
+					type = customersJson[k].ToInt("type");
+					arrivalTime = customersJson[k].ToInt("time");
+					delay = customersJson[k].ToInt("delay");
+					List<string> orderNames = customersJson[k].ToArray<string>("orders").OfType<string>().ToList();
+					List<ClientOrder> orders = new List<ClientOrder>();
+					for (int l = 0; l < orderNames.Count; l++)
 					{
-						if (!string.IsNullOrEmpty(list3[l]))
+						if (!string.IsNullOrEmpty(orderNames[l]))
 						{
-							list4.Add(new ClientOrder(GameConst.GetIngredientWithName(list3[l])));
+							orders.Add(new ClientOrder(GameConst.GetIngredientWithName(orderNames[l])));
 						}
 					}
-					list2.Add(new Client(num7, num8, num9, list4));
+					clients.Add(new Client(type, arrivalTime, delay, orders));
 				}
-				list.Add(new Table(tag, num13, list2));
+				tables.Add(new Table(tag, tableNumber, clients));
 			}
-			for (int m = 0; m < array3.Length; m++)
+			for (int m = 0; m < upgradesJson.Length; m++)
 			{
-				string key = array3[m].ToString("key");
-				num10 = array3[m].ToInt("value");
+				string key = upgradesJson[m].ToString("key");
+				upgradeValue = upgradesJson[m].ToInt("value");
 				if (!upgrades.ContainsKey(key))
 				{
-					upgrades.Add(key, num10);
+					upgrades.Add(key, upgradeValue);
 				}
 			}
-			for (int n = 0; n < array4.Length; n++)
+			for (int n = 0; n < bonusTasksJson.Length; n++)
 			{
-				string key2 = array4[n].ToString("key");
-				num11 = array4[n].ToInt("value");
-				if (!bonusTasks.ContainsKey(key2))
+				string taskKey = bonusTasksJson[n].ToString("key");
+				taskValue = bonusTasksJson[n].ToInt("value");
+				if (!bonusTasks.ContainsKey(taskKey))
 				{
-					bonusTasks.Add(key2, num11);
+					bonusTasks.Add(taskKey, taskValue);
 				}
 			}
-			Level value = new Level(num2, num3, num4, num5, num6, list, upgrades, bonusTasks);
-			Levels.Add(num2, value);
+			Level level = new Level(number, time, goal, expert, maxBonus, tables, upgrades, bonusTasks);
+			Levels.Add(number, level);
 		}
 		IsLoaded = true;
 	}
 
-	public bool TableIsExist(List<Table> tables, int num)
+	public bool TableIsExist(List<Table> tables, int number)
 	{
 		foreach (Table table in tables)
 		{
-			if (table != null && table.Number == num)
+			if (table != null && table.Number == number)
 			{
 				return true;
 			}

@@ -52,18 +52,18 @@ public class ConfigsData : GlobalSingletonBehaviour<ConfigsData>
 		{
 			jsonString = File.ReadAllText($"{Application.streamingAssetsPath}/Configs/{_fileConfigUpdates}");
 		}
-		WyrmTale.JSON jSON = new WyrmTale.JSON();
-		jSON.serialized = jsonString;
-		WyrmTale.JSON[] jsons_objects = jSON.ToArray<WyrmTale.JSON>("objects");
-		for (int n = 0; n < jsons_objects.Length; n++)
+		WyrmTale.JSON json = new WyrmTale.JSON();
+		json.serialized = jsonString;
+		WyrmTale.JSON[] objects = json.ToArray<WyrmTale.JSON>("objects");
+		for (int n = 0; n < objects.Length; n++)
 		{
-			string nameObjectConfig = jsons_objects[n].ToString("tag");
-			WyrmTale.JSON[] jsons_object_properties = jsons_objects[n].ToArray<WyrmTale.JSON>("properties");
+			string nameObjectConfig = objects[n].ToString("tag");
+			WyrmTale.JSON[] properties = objects[n].ToArray<WyrmTale.JSON>("properties");
 			Dictionary<string, object> propertiesTempDict = new Dictionary<string, object>();
-			for (int j = 0; j < jsons_object_properties.Length; j++) // For each list (move, speed, etc)
+			for (int j = 0; j < properties.Length; j++) // For each list (move, speed, etc)
 			{
-				string nameProp = jsons_object_properties[j].ToString("name");
-				object valueProp = jsons_object_properties[j]["value"];
+				string nameProp = properties[j].ToString("name");
+				object valueProp = properties[j]["value"];
 				propertiesTempDict.Add(nameProp, valueProp);
 			}
 			objectConfigs.Add(nameObjectConfig, propertiesTempDict);
@@ -84,18 +84,18 @@ public class ConfigsData : GlobalSingletonBehaviour<ConfigsData>
 		{
             jsonString = File.ReadAllText($"{Application.streamingAssetsPath}/Configs/{_fileConfigCustomers}");
         }
-		jSON = new WyrmTale.JSON();
-		jSON.serialized = jsonString;
-		WyrmTale.JSON[] json_jresource_customers = jSON.ToArray<WyrmTale.JSON>("customers");
-		for (int n = 0; n < json_jresource_customers.Length; n++)
+		json = new WyrmTale.JSON();
+		json.serialized = jsonString;
+		WyrmTale.JSON[] customers = json.ToArray<WyrmTale.JSON>("customers");
+		for (int n = 0; n < customers.Length; n++)
 		{
-			string nameCustomerConfig = json_jresource_customers[n].ToString("tag");
-			WyrmTale.JSON[] json_jresource_properties = json_jresource_customers[n].ToArray<WyrmTale.JSON>("properties");
+			string nameCustomerConfig = customers[n].ToString("tag");
+			WyrmTale.JSON[] properties = customers[n].ToArray<WyrmTale.JSON>("properties");
 			Dictionary<string, object> propertiesTempDict = new Dictionary<string, object>();
-			for (int j = 0; j < json_jresource_properties.Length; j++) // For each list (move, speed, etc)
+			for (int j = 0; j < properties.Length; j++) // For each list (move, speed, etc)
 			{
-				string nameProp = json_jresource_properties[j].ToString("name");
-				object valueProp = json_jresource_properties[j]["value"];
+				string nameProp = properties[j].ToString("name");
+				object valueProp = properties[j]["value"];
 				propertiesTempDict.Add(nameProp, valueProp);
 			}
 			customersConfigs.Add(nameCustomerConfig, propertiesTempDict);
@@ -115,18 +115,18 @@ public class ConfigsData : GlobalSingletonBehaviour<ConfigsData>
 		{
 			jsonString = File.ReadAllText($"{Application.streamingAssetsPath}/Configs/{_fileConfigIngredients}");
 		}
-		jSON = new WyrmTale.JSON();
-		jSON.serialized = jsonString;
-		WyrmTale.JSON[] json_jresource_ingredients = jSON.ToArray<WyrmTale.JSON>("ingredients");
-		for (int n = 0; n < json_jresource_ingredients.Length; n++)
+		json = new WyrmTale.JSON();
+		json.serialized = jsonString;
+		WyrmTale.JSON[] ingredients = json.ToArray<WyrmTale.JSON>("ingredients");
+		for (int n = 0; n < ingredients.Length; n++)
 		{
-			string nameIngredientConfig = json_jresource_ingredients[n].ToString("tag");
-			WyrmTale.JSON[] json_jresource_properties = json_jresource_ingredients[n].ToArray<WyrmTale.JSON>("properties");
+			string nameIngredientConfig = ingredients[n].ToString("tag");
+			WyrmTale.JSON[] properties = ingredients[n].ToArray<WyrmTale.JSON>("properties");
 			Dictionary<string, object> propertiesTempDict = new Dictionary<string, object>();
-			for (int j = 0; j < json_jresource_properties.Length; j++) // For each list (move, speed, etc)
+			for (int j = 0; j < properties.Length; j++) // For each list (move, speed, etc)
 			{
-				string nameProp = json_jresource_properties[j].ToString("name");
-				object valueProp = json_jresource_properties[j]["value"];
+				string nameProp = properties[j].ToString("name");
+				object valueProp = properties[j]["value"];
 				propertiesTempDict.Add(nameProp, valueProp);
 			}
 			ingredientsConfigs.Add(nameIngredientConfig, propertiesTempDict);
@@ -146,18 +146,18 @@ public class ConfigsData : GlobalSingletonBehaviour<ConfigsData>
 		{
 			jsonString = File.ReadAllText($"{Application.streamingAssetsPath}/Configs/{_fileConfigArtifacts}");
 		}
-		jSON = new WyrmTale.JSON();
-		jSON.serialized = jsonString;
-		WyrmTale.JSON[] json_jresource_artifacts = jSON.ToArray<WyrmTale.JSON>("artifacts");
-		for (int n = 0; n < json_jresource_artifacts.Length; n++)
+		json = new WyrmTale.JSON();
+		json.serialized = jsonString;
+		WyrmTale.JSON[] artifacts = json.ToArray<WyrmTale.JSON>("artifacts");
+		for (int n = 0; n < artifacts.Length; n++)
 		{
-			string nameArtifactConfig = json_jresource_artifacts[n].ToString("name");
-			WyrmTale.JSON[] json_jresource_properties = json_jresource_artifacts[n].ToArray<WyrmTale.JSON>("properties");
+			string nameArtifactConfig = artifacts[n].ToString("name");
+			WyrmTale.JSON[] properties = artifacts[n].ToArray<WyrmTale.JSON>("properties");
 			Dictionary<string, object> propertiesTempDict = new Dictionary<string, object>();
-			for (int j = 0; j < json_jresource_properties.Length; j++) // For each list (move, speed, etc)
+			for (int j = 0; j < properties.Length; j++) // For each list (move, speed, etc)
 			{
-				string nameProp = json_jresource_properties[j].ToString("name");
-				object valueProp = json_jresource_properties[j]["value"];
+				string nameProp = properties[j].ToString("name");
+				object valueProp = properties[j]["value"];
 				propertiesTempDict.Add(nameProp, valueProp);
 			}
 			artifactsConfigs.Add(nameArtifactConfig, propertiesTempDict);
