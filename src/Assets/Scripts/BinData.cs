@@ -42,11 +42,11 @@ public class BinData : MonoBehaviour
 		return Load<Profile>(profileFilePath);
 	}
 
-	public static void SaveProfile(string _profilesPath, Profile _activeProfile)
+	public static void SaveProfile(string profilesPath, Profile profile)
 	{
-		_profilesPath = Path.Combine(_profilesPath, _activeProfile.Name + ".profile");
+		profilesPath = Path.Combine(profilesPath, profile.Name + ".profile");
           
-		Save<Profile>(_profilesPath, _activeProfile);
+		Save<Profile>(profilesPath, profile);
 	}
       
 	public static Settings LoadSettings(string profileFilePath)

@@ -754,16 +754,16 @@ public static class GameConst
 
 	public static int GetTimeWaitForCustomers(int world)
 	{
-		int num = 0;
+		int count = 0;
 		Dictionary<string, int> finalUpgrades = GlobalSingletonBehaviour<UserData>.I.GetFinalUpgrades(world);
 		foreach (string decorUpgrade in DecorUpgrades)
 		{
 			if (finalUpgrades.ContainsKey(decorUpgrade) && finalUpgrades[decorUpgrade] > 1)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public static bool SpriteIDIsExist(string value)

@@ -86,31 +86,31 @@ public class ResourcesManager:LocalSingletonBehaviour<ResourcesManager>
 
 		public GameObject GetClientObject (int type, int world){
 			// загружаем
-			GameObject animator =  GetClientObjectFromCache(string.Format("Animations/Clients/{0:00}/Client{0:00}",type));
+			GameObject clientObject =  GetClientObjectFromCache(string.Format("Animations/Clients/{0:00}/Client{0:00}",type));
 			
 			//если анимации этого мира нет - то ищем анимацию первого
-			if(animator != null ){
-				animator = GetClientObjectFromCache(string.Format("Animations/Clients/{0:00}/Client{0:00}",type,1));				
+			if(clientObject != null ){
+				clientObject = GetClientObjectFromCache(string.Format("Animations/Clients/{0:00}/Client{0:00}",type,1));				
 			}
 			
 			
-			if(animator != null)
-				return animator;
+			if(clientObject != null)
+				return clientObject;
 			
 			
 			//если неудача и анимаций нет - то грузим из ресурсов
-			animator = Resources.Load<GameObject>(string.Format("Animations/Clients/{0:00}//Client{0:00}",type));
+			clientObject = Resources.Load<GameObject>(string.Format("Animations/Clients/{0:00}//Client{0:00}",type));
 			
-			if(animator == null)//если не нашлось для этого мира, то пробуем грузить анимации первого в качестве замены
+			if(clientObject == null)//если не нашлось для этого мира, то пробуем грузить анимации первого в качестве замены
 			{
 				//и по кэшируем
-				animator = Resources.Load<GameObject>(string.Format("Animations/Clients/{0:00}/Client{0:00}",type));		
-				AddClientObjectsToCache(string.Format("Animations/Clients/{0:00}/Client{0:00}",type), animator , true);
+				clientObject = Resources.Load<GameObject>(string.Format("Animations/Clients/{0:00}/Client{0:00}",type));		
+				AddClientObjectsToCache(string.Format("Animations/Clients/{0:00}/Client{0:00}",type), clientObject , true);
 			}
 			else
-				AddClientObjectsToCache(string.Format("Animations/Clients/{0:00}/Client{0:00}",type), animator , true);
+				AddClientObjectsToCache(string.Format("Animations/Clients/{0:00}/Client{0:00}",type), clientObject , true);
 
-			return animator;
+			return clientObject;
 		}
 
 		//*========== ОБЩИЙ КЭШ ========*//

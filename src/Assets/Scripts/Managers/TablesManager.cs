@@ -22,18 +22,18 @@ public class TablesManager: LocalSingletonBehaviour<TablesManager>
 		public ClientController FindCurrentClient( int index){
 			
 			for(int i = 0,max = tables.Count; i<max; i++){
-				InteractiveObject t_currentTable = tables[i];
+				InteractiveObject table = tables[i];
 				
-				if(t_currentTable is ClientTable){
-					currentClient = ((ClientTable)t_currentTable).ClientController;
+				if(table is ClientTable){
+					currentClient = ((ClientTable)table).ClientController;
 					if(currentClient.Index == index )
 					{
 						return currentClient;
 					}
 				}
 				
-				if(t_currentTable is PhotoZone){
-					currentClient = ((PhotoZone)t_currentTable).ClientController;
+				if(table is PhotoZone){
+					currentClient = ((PhotoZone)table).ClientController;
 					if(currentClient.Index == index )
 					{
 						return currentClient;

@@ -13,10 +13,10 @@ public class InventoryManager : LocalSingletonBehaviour<InventoryManager>
     List<int> _baseMeatID;
     const int minCapacity = 2;
 
-    public void Init(int _capacity)
+    public void Init(int world)
     {
-        capacity = Mathf.Clamp(_capacity, minCapacity, 4);
-        switch (_capacity)
+        capacity = Mathf.Clamp(world, minCapacity, 4);
+        switch (world)
         {
             case 1: capacity = 2; break;
             case 2: capacity = 3; break;

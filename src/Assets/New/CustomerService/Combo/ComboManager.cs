@@ -28,7 +28,7 @@ public class ComboManager : LocalSingletonBehaviour<ComboManager>
         CheckCombo(ActionTypes.TakePayment, notification.sender.transform.position, notification.sender);
     }
 
-    private void CheckCombo(ActionTypes type, Vector3 pos, Component c)
+    private void CheckCombo(ActionTypes type, Vector3 pos, Component sender)
     {
         DataCombo data = new DataCombo();
 
@@ -45,7 +45,7 @@ public class ComboManager : LocalSingletonBehaviour<ComboManager>
                 data.Position = pos;
                 data.ValueCombo = TypesQueue.Count - 1;
                 data.ActionTypes = type;
-                data.ClientController = (ClientController)c;
+                data.ClientController = (ClientController)sender;
                 NotificationCenter.DefaultCenter().PostNotification(this, "SuccessCombo", data);
             }
         }

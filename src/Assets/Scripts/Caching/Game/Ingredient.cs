@@ -48,12 +48,12 @@ public class Ingredient : IEquatable<Ingredient>
     private static Ingredient GetNewIngredient2(Ingredient i1, Ingredient i2, string dataString)
     {
         var spriteIDs = dataString.Split(new char[] { '+' });
-        var len1 = spriteIDs.Length;
+        var length = spriteIDs.Length;
         var spriteID = string.Empty;
 
-        for (int i = 0; i < len1; i++)
+        for (int i = 0; i < length; i++)
         {
-            for (int j = 0; j < len1; j++)
+            for (int j = 0; j < length; j++)
             {
                 if (!i.Equals(j))
                 {
@@ -76,14 +76,14 @@ public class Ingredient : IEquatable<Ingredient>
     private static Ingredient GetNewIngredient3(Ingredient i1, Ingredient i2, string dataString)
     {
         var spriteIDs = dataString.Split(new char[] { '+' });
-        var len1 = spriteIDs.Length;
+        var length = spriteIDs.Length;
         var spriteID = string.Empty;
 
-        for (int i = 0; i < len1; i++)
+        for (int i = 0; i < length; i++)
         {
-            for (int j = 0; j < len1; j++)
+            for (int j = 0; j < length; j++)
             {
-                for (int k = 0; k < len1; k++)
+                for (int k = 0; k < length; k++)
                 {
                     if (!i.Equals(j) && !i.Equals(k) && !k.Equals(j))
                     {

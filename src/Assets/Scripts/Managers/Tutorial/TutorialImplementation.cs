@@ -36,11 +36,11 @@ public abstract class TutorialImplementation : MonoBehaviour, ITutorialImplement
 		ObservedEvents.RemoveRange(0, ObservedEvents.Count);
 	}
 
-	protected virtual void EnableCollider(int index, bool isFalse)
+	protected virtual void EnableCollider(int index, bool enable)
 	{ 
 		for (int i = 0; i < colliders.Length; i++)
 			colliders[i].enabled = false;		
-		if (isFalse)
+		if (enable)
 			colliders[index].enabled = true;
 	}
 

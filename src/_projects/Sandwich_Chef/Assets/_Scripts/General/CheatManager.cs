@@ -299,9 +299,9 @@ public class CheatManager : GlobalSingletonBehaviour<CheatManager>
 		var level = LevelsData.I.GetLevel(LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel.Number);
 
 		LocalSingletonBehaviour<BonusTaskManager>.I.DoneTask();
-		var x = LocalSingletonBehaviour<BonusTaskManager>.I.GetRewardSum();
+		var reward = LocalSingletonBehaviour<BonusTaskManager>.I.GetRewardSum();
 		UserData.I.LoadPiasters();
-		UserData.I.Piasters += x;
+		UserData.I.Piasters += reward;
 		UserData.I.SavePiasters();
 
 		UserData.I.SaveDump(new DumpLevel(LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel.Number, level.Expert, LocalSingletonBehaviour<UpgradesManager>.I.Upgrades, tasks));
@@ -328,9 +328,9 @@ public class CheatManager : GlobalSingletonBehaviour<CheatManager>
 		var level = LevelsData.I.GetLevel(LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel.Number);
 
 		LocalSingletonBehaviour<BonusTaskManager>.I.DoneTask();
-		var x = LocalSingletonBehaviour<BonusTaskManager>.I.GetRewardSum();
+		var reward = LocalSingletonBehaviour<BonusTaskManager>.I.GetRewardSum();
 		UserData.I.LoadPiasters();
-		UserData.I.Piasters += x;
+		UserData.I.Piasters += reward;
 		UserData.I.SavePiasters();
 
 		UserData.I.SaveDump(new DumpLevel(LocalSingletonBehaviour<LevelInitManager>.I.CurrentLevel.Number, level.Expert, LocalSingletonBehaviour<UpgradesManager>.I.Upgrades, tasks));
