@@ -278,17 +278,17 @@ public abstract class ClientController : RootObject
 
     protected void PlayPlayRandomSfxOrderComplete()
     {
-        AudioManager.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_bring{0:00}", UnityEngine.Random.Range((int)1, (int)6))));
+        AudioManager.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_bring{0:00}", UnityEngine.Random.Range(1, 6))));
     }
 
     protected void PlayPlayRandomSfxMenuGived()
     {
-        AudioManager.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_menu_give{0:00}", UnityEngine.Random.Range((int)1, (int)6))));
+        AudioManager.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_menu_give{0:00}", UnityEngine.Random.Range(1, 6))));
     }
 
     protected void PlayPlayRandomSfxMoneyTaked()
     {
-        AudioManager.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_money_take{0:00}", UnityEngine.Random.Range((int)1, (int)6))));
+        AudioManager.Instance.PlaySound(LocalSingletonBehaviour<ResourcesManager>.I.GetSfx(string.Format("waiter_money_take{0:00}", UnityEngine.Random.Range(1, 6))));
     }
 
     private void OnInventoryUpdate(Notification notification)
@@ -320,7 +320,7 @@ public abstract class ClientController : RootObject
 
     private void OnUpdateMoodCustomers(Notification notification)
     {
-        if ((ClientController) notification.sender == this)
+        if (notification.sender == this)
         {
             return;
         }

@@ -98,7 +98,6 @@ public class QueueManager : LocalSingletonBehaviour<QueueManager>
 
     public Vector3 GetCorrectPosition(Vector3 input)
     {
-        var returns = new Vector3(input.x, 0, input.z);
-        return returns;
+        return new Vector3(input.x, 0, input.z);
     }
 }

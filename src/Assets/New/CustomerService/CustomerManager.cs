@@ -20,8 +20,8 @@ public class CustomerManager : LocalSingletonBehaviour<CustomerManager>
         for (int iTable = 0; iTable < iTables; iTable++)
         {
             Table table = tables[iTable];
-            System.String tableTag = table.Tag;
-            System.Int32 tableNumber = table.Number;
+            string tableTag = table.Tag;
+            int tableNumber = table.Number;
             List<Client> clientsPerTable = new List<Client>();
             List<Client> tableClients = table.Clients;
             int clientsPerTables = tableClients.Count;

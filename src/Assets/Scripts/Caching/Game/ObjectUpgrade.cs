@@ -12,7 +12,7 @@ public class ObjectUpgrade
 
 	public ObjectUpgrade(string key, List<int> values)
 	{
-		this.Key = key;
+		Key = key;
 		Values = values;
 	}
 

@@ -93,6 +93,6 @@ public abstract class TutorialImplementation : MonoBehaviour, ITutorialImplement
 			dataTutorialArrow.OffsetArrow = offsetArrow;
 			dataTutorialArrow.SideArrow = side;
 		}
-		NotificationCenter.DefaultCenter().PostNotification(this, "OnRotateArrow", (object)dataTutorialArrow);
+		NotificationCenter.DefaultCenter().PostNotification(this, "OnRotateArrow", dataTutorialArrow);
 	}
 }
