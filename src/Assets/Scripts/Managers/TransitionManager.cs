@@ -104,11 +104,11 @@ public class TransitionManager : GlobalSingletonBehaviour<TransitionManager>
         public void GoShop(int numberLevel)
         {
             TargetLevel = numberLevel;
-            if (numberLevel < 2 || numberLevel.Equals(idSceneComics8) || numberLevel.Equals(41)) {// если это тутор уровень, то грузим сам уровень
+            if (numberLevel < 2 || numberLevel.Equals(21) || numberLevel.Equals(41)) {// если это тутор уровень, то грузим сам уровень
                 LoadLevel(numberLevel);
-            } else if (numberLevel >= 1 && numberLevel <= idSceneComics7){
+            } else if (numberLevel >= 1 && numberLevel <= 20){
                 LoadScene(idSceneShopWorld01, true);
-            }else if (numberLevel >= idSceneComics8 && numberLevel <= 40){
+            }else if (numberLevel >= 21 && numberLevel <= 40){
                 LoadScene(idSceneShopWorld02, true);
             }else if (numberLevel >= 41 && numberLevel <= 60){
                 LoadScene(idSceneShopWorld03, true);
@@ -119,9 +119,9 @@ public class TransitionManager : GlobalSingletonBehaviour<TransitionManager>
 
         public void LoadLevel(int numberLevel) {
             TargetLevel = numberLevel;
-            if (numberLevel >= 1 && numberLevel <= idSceneComics7) {
+            if (numberLevel >= 1 && numberLevel <= 20) {
                 LoadScene(idSceneGameWorld01, true);
-            } else if (numberLevel >= idSceneComics8 && numberLevel <= 40) {
+            } else if (numberLevel >= 21 && numberLevel <= 40) {
                 LoadScene(idSceneGameWorld02, true);
             } else if (numberLevel >= 41 && numberLevel <= 60) {
                 LoadScene(idSceneGameWorld03, true);
@@ -220,11 +220,11 @@ public class TransitionManager : GlobalSingletonBehaviour<TransitionManager>
 
         public int GetWorldNum(int numberLevel)
         {
-            if (numberLevel >= 1 && numberLevel <= idSceneComics7)
+            if (numberLevel >= 1 && numberLevel <= 20)
             {
                 return 1;
             }
-            else if (numberLevel >= idSceneComics8 && numberLevel <= 40)
+            else if (numberLevel >= 21 && numberLevel <= 40)
             {
                 return 2;
             }

@@ -199,7 +199,7 @@ public class CheatManager : GlobalSingletonBehaviour<CheatManager>
 	private void ClearDumpsMainMenu()
 	{
 		UserData.I.DeleteAllProfiles();
-		TransitionManager.Instance.LoadScene(1, true);
+		TransitionManager.Instance.LoadScene(TransitionManager.idSceneMainMenu, true);
 	}
 
 	private void OpenLevels()
