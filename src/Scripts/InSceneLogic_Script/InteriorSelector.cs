@@ -102,9 +102,9 @@ public class InteriorSelector : LocalSingletonBehaviour<InteriorSelector>
         }
     }
 
-    public void SetWalls(int upgrage)
+    public void SetWalls(int upgrade)
     {
-        int typeConvert = upgrage - 1;
+        int typeConvert = upgrade - 1;
 
         walls.Set(typeConvert);
         FreezerTable.Set(typeConvert);

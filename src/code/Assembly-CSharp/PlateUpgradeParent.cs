@@ -5,11 +5,11 @@ public class PlateUpgradeParent : MonoBehaviour
 {
 	public virtual void Init(Dictionary<string, int> upgrades)
 	{
-		int num;
+		int upgradeValue;
 		foreach (PlateUpgradeObject plateUpgradeObject in this.plateUpgradeObjects)
 		{
-			upgrades.TryGetValue(plateUpgradeObject.KeyUpgrade, out num);
-			plateUpgradeObject.Init(num);
+			upgrades.TryGetValue(plateUpgradeObject.KeyUpgrade, out upgradeValue);
+			plateUpgradeObject.Init(upgradeValue);
 		}
 	}
 

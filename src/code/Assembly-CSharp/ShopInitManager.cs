@@ -58,30 +58,30 @@ public class ShopInitManager : LocalSingletonBehaviour<ShopInitManager>
 		Dictionary<string, int> finalUpgradesForShop = GlobalSingletonBehaviour<UserData>.I.GetFinalUpgradesForShop(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld());
 		LocalSingletonBehaviour<UpgradesManager>.I.DoInit(finalUpgradesForShop, true);
 		LocalSingletonBehaviour<EnvironmentManager>.I.DoInit(worldNum, finalUpgradesForShop);
-		int num = Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(string.Format("{0}_{1}", "KitchenStove1TraiesNum", 2), "CostUpgradeWorld" + (int)LocalSingletonBehaviour<ShopInitManager>.I.CurrentWorld));
+		int traysUpgradeCost = Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(string.Format("{0}_{1}", "KitchenStove1TraiesNum", 2), "CostUpgradeWorld" + (int)LocalSingletonBehaviour<ShopInitManager>.I.CurrentWorld));
 		int lastPassedLevel = this.GetLastPassedLevel(GlobalSingletonBehaviour<UserData>.I.LoadedDumps);
-		if (GlobalSingletonBehaviour<TransitionManager>.I.TargetLevel.Equals(2) && LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("KitchenStove1TraiesNum") <= 1 && GlobalSingletonBehaviour<UserData>.I.GetMoney(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld()) >= num && lastPassedLevel <= 1)
+		if (GlobalSingletonBehaviour<TransitionManager>.I.TargetLevel.Equals(2) && LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("KitchenStove1TraiesNum") <= 1 && GlobalSingletonBehaviour<UserData>.I.GetMoney(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld()) >= traysUpgradeCost && lastPassedLevel <= 1)
 		{
 			LocalSingletonBehaviour<TutorialManager>.I.LaunchTutorialImplementation("Shop");
 		}
-		bool flag = GlobalSingletonBehaviour<UserData>.I.GetArtifact("speedwaiter").Equals(-1);
-		if (GlobalSingletonBehaviour<TransitionManager>.I.TargetLevel.Equals(4) && flag)
+		bool noSpeedWaiter = GlobalSingletonBehaviour<UserData>.I.GetArtifact("speedwaiter").Equals(-1);
+		if (GlobalSingletonBehaviour<TransitionManager>.I.TargetLevel.Equals(4) && noSpeedWaiter)
 		{
 			LocalSingletonBehaviour<TutorialManager>.I.LaunchTutorialImplementation("Collection");
 		}
 		LocalSingletonBehaviour<CustomerManager>.I.SetActiveTables(GlobalSingletonBehaviour<LevelsData>.I.GetLevel(GlobalSingletonBehaviour<TransitionManager>.I.TargetLevel - 1).Tables);
-		int num2 = this.plateUpgradeParents.Length;
-		for (int i = 0; i < num2; i++)
+		int parentCount = this.plateUpgradeParents.Length;
+		for (int i = 0; i < parentCount; i++)
 		{
 			this.plateUpgradeParents[i].Init(finalUpgradesForShop);
 		}
 		LocalSingletonBehaviour<UIManagerShop>.I.SetDayNumber(this.currentLevel.Number);
-		int num3 = 0;
+		int clientCount = 0;
 		for (int j = 0; j < this.currentLevel.Tables.Count; j++)
 		{
-			num3 += this.currentLevel.Tables[j].Clients.Count;
+			clientCount += this.currentLevel.Tables[j].Clients.Count;
 		}
-		LocalSingletonBehaviour<ClocksController>.I.UpdateClients(num3);
+		LocalSingletonBehaviour<ClocksController>.I.UpdateClients(clientCount);
 		Debug.Log("OnScoresCountChanged");
 		NotificationCenter.DefaultCenter().PostNotification(this, "OnScoresCountChanged", GlobalSingletonBehaviour<UserData>.I.GetMoney(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld()));
 		if (!SingletonGlobal<AudioManager>.Instance.IsPlaying(LocalSingletonBehaviour<ResourcesManager>.I.GetMusic("shop")))
@@ -117,17 +117,17 @@ public class ShopInitManager : LocalSingletonBehaviour<ShopInitManager>
 
 	private int GetLastPassedLevel(DumpLevel[] dumps)
 	{
-		int num = 0;
-		int num2 = dumps.Length;
-		for (int i = 0; i < num2; i++)
+		int lastPassed = 0;
+		int count = dumps.Length;
+		for (int i = 0; i < count; i++)
 		{
-			num = i;
+			lastPassed = i;
 			if (!this.CheckLevelPassed(dumps[i]))
 			{
 				break;
 			}
 		}
-		return num;
+		return lastPassed;
 	}
 
 	private bool CheckLevelPassed(DumpLevel dump)

@@ -10,14 +10,14 @@ public class SkillMeterProgressBar : MonoBehaviour
 
 	public void UpdateBar(float value, float maxValue, float demoValue, SkillMeterData.Types type)
 	{
-		float num = 0f;
-		float num2 = 0f;
-		num = value / maxValue * this.mainProgressBarFillImage.rectTransform.rect.width - this.mainProgressBarFillImage.rectTransform.rect.width;
-		num2 = demoValue / maxValue * this.demoProgressBarFillImage.rectTransform.rect.width - this.demoProgressBarFillImage.rectTransform.rect.width;
-		num = Mathf.Clamp(num, float.MinValue, float.MaxValue);
-		num2 = Mathf.Clamp(num2, float.MinValue, float.MaxValue);
-		this.mainProgressBarFillImage.rectTransform.localPosition = new Vector2(num, this.startFillY);
-		this.demoProgressBarFillImage.rectTransform.localPosition = new Vector2(num2, this.startFillY);
+		float mainFillX = 0f;
+		float demoFillX = 0f;
+		mainFillX = value / maxValue * this.mainProgressBarFillImage.rectTransform.rect.width - this.mainProgressBarFillImage.rectTransform.rect.width;
+		demoFillX = demoValue / maxValue * this.demoProgressBarFillImage.rectTransform.rect.width - this.demoProgressBarFillImage.rectTransform.rect.width;
+		mainFillX = Mathf.Clamp(mainFillX, float.MinValue, float.MaxValue);
+		demoFillX = Mathf.Clamp(demoFillX, float.MinValue, float.MaxValue);
+		this.mainProgressBarFillImage.rectTransform.localPosition = new Vector2(mainFillX, this.startFillY);
+		this.demoProgressBarFillImage.rectTransform.localPosition = new Vector2(demoFillX, this.startFillY);
 		switch (type)
 		{
 		case SkillMeterData.Types.Amount:

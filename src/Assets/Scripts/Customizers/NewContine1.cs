@@ -3,12 +3,12 @@ using UnityEngine.UI;
 
 public class NewContine1 : MonoBehaviour
 {
-    Button but_restart;
+    Button but_continue;
     LevelInitManager levelInitManager;
     private void Start()
     {
         levelInitManager = FindObjectOfType<LevelInitManager>();
-        but_restart = GetComponent<Button>();
-        but_restart.onClick.AddListener(levelInitManager.Continue);
+        but_continue = GetComponent<Button>();
+        but_continue.onClick.AddListener(levelInitManager.Continue);
     }
 }

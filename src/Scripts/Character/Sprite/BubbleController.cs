@@ -76,15 +76,15 @@ public class BubbleController : MonoBehaviour
                 EnableFirstOrder(LocalSingletonBehaviour<ResourcesManager>.I.GetIngridientSprite(orders[0].ingredient));
                 if (orders[0].ingredient.SpriteId == "Fruit01+Juice")
                 {
-                    var tutoirial = FindObjectOfType<TutorialImplementation07>();
-                    if (tutoirial != null)
-                        tutoirial.ShowJuicer();
+                    var tutorial = FindObjectOfType<TutorialImplementation07>();
+                    if (tutorial != null)
+                        tutorial.ShowJuicer();
                 }
                 if (orders[0].ingredient.SpriteId == "Fruit02+Juice+Ice")
                 {
-                    var tutoirial = FindObjectOfType<TutorialImplementation4>();
-                    if (tutoirial != null)
-                        tutoirial.OnClientAppear();
+                    var tutorial = FindObjectOfType<TutorialImplementation4>();
+                    if (tutorial != null)
+                        tutorial.OnClientAppear();
                 }
                 break;
 

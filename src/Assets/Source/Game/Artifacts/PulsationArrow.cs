@@ -9,10 +9,10 @@ public class PulsationArrow : MonoBehaviour
     private Vector3 startPos;
     private bool isMinigame;
 
-    public void Init(Vector3 pos, bool mingame = false)
+    public void Init(Vector3 pos, bool minigame = false)
     {
-        isMinigame = mingame;
-        if(!mingame)
+        isMinigame = minigame;
+        if(!minigame)
         {
             GetComponent<RectTransform>().position = pos;
         }
