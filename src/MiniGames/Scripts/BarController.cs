@@ -185,9 +185,9 @@ public class BarController : ObjectController, IUpgradeObject
 				{
 					this._grillEffect.SetActive(true);
 				}
-				foreach (BarPlate allBarPlate in this.BarPlates)
+				foreach (BarPlate plate in this.BarPlates)
 				{
-					allBarPlate.CurrentCookPlate = (tempCurrentCookingOrder.Sender as BarPlate);
+					plate.CurrentCookPlate = (tempCurrentCookingOrder.Sender as BarPlate);
 				}
 				this.progressBar.gameObject.SetActive(true);
 				Vector3 position;
@@ -228,9 +228,9 @@ public class BarController : ObjectController, IUpgradeObject
 				this.cooking = false;
 				this._grillEffect.SetActive(false);
 				this._dessertEffect.SetActive(false);
-				foreach (BarPlate allBarPlate2 in this.BarPlates)
+				foreach (BarPlate plate in this.BarPlates)
 				{
-					allBarPlate2.CurrentCookPlate = (tempCurrentCookingOrder.Sender as BarPlate);
+					plate.CurrentCookPlate = (tempCurrentCookingOrder.Sender as BarPlate);
 				}
 				this.progressBar.gameObject.SetActive(false);
 				if (this.orderQueue.Count == 0)

@@ -82,10 +82,10 @@ public class BurnerObject : CookingObject, INotificationCallback
 		this.achievmentInfo = new AchievmentInfo("cookfresh", 1, false, 1);
 	}
 
-	public void Init(Ingredient ingredient, string _callback)
+	public void Init(Ingredient ingredient, string callback)
 	{
 		this.currentIngredient = ingredient;
-		this.callback = _callback;
+		this.callback = callback;
 		NotificationCenter.DefaultCenter().PostNotification(this, "OnTrayIngredient", new BurnerIngridient(this, ingredient, BurnerIngredientType.raw));
 	}
 
@@ -140,12 +140,12 @@ public class BurnerObject : CookingObject, INotificationCallback
 	{
 		if ((bool)this.progressBar)
 		{
-			Image[] componentsInChildren = this.progressBar.GetComponentsInChildren<Image>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			Image[] images = this.progressBar.GetComponentsInChildren<Image>();
+			for (int i = 0; i < images.Length; i++)
 			{
-				if (componentsInChildren[i].name.Equals("Fill"))
+				if (images[i].name.Equals("Fill"))
 				{
-					componentsInChildren[i].color = color;
+					images[i].color = color;
 					break;
 				}
 			}
@@ -164,10 +164,10 @@ public class BurnerObject : CookingObject, INotificationCallback
 		{
 			if (LocalSingletonBehaviour<InventoryManager>.I.Contains(GameConst.GetRequiredValuesWithID(this.currentIngredient.Value)))
 			{
-				Ingredient sender = LocalSingletonBehaviour<InventoryManager>.I.GetItem(GameConst.GetRequiredValuesWithID(this.currentIngredient.Value), this.currentIngredient.Value, this.removeValues);
+				Ingredient pickedItem = LocalSingletonBehaviour<InventoryManager>.I.GetItem(GameConst.GetRequiredValuesWithID(this.currentIngredient.Value), this.currentIngredient.Value, this.removeValues);
 				NotificationCenter.DefaultCenter().PostNotification(this, "UpdateInventory", new Ingredient[]
 				{
-					sender,
+					pickedItem,
 					this.currentIngredient
 				});
 				this.ResetDish();

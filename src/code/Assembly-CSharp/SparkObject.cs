@@ -43,8 +43,8 @@ public class SparkObject : MonoBehaviour
 	private void Update()
 	{
 		this.timeLifed += Time.deltaTime;
-		float num = this.Bobbing(this.x, this.y);
-		base.transform.position = new Vector3(this.startPos.x + num, this.startPos.y, base.transform.position.z + this.speedMove * Time.deltaTime);
+		float offsetX = this.Bobbing(this.x, this.y);
+		base.transform.position = new Vector3(this.startPos.x + offsetX, this.startPos.y, base.transform.position.z + this.speedMove * Time.deltaTime);
 	}
 
 	public float Bobbing(float x, float y)

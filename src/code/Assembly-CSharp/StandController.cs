@@ -15,28 +15,28 @@ public class StandController : ObjectController, IUpgradeObject
 
 	private void InstancePrefab(string namePrefab)
 	{
-		GameObject gameObject;
+		GameObject instance;
 		if (this.spawn)
 		{
 			if (LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), this.nameObject, namePrefab) == null)
 			{
 				return;
 			}
-			gameObject = UnityEngine.Object.Instantiate<GameObject>(LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), this.nameObject, namePrefab));
-			gameObject.transform.SetParent(base.transform);
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.transform.localRotation = Quaternion.identity;
-			gameObject.transform.localScale = Vector3.one;
+			instance = UnityEngine.Object.Instantiate<GameObject>(LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), this.nameObject, namePrefab));
+			instance.transform.SetParent(base.transform);
+			instance.transform.localPosition = Vector3.zero;
+			instance.transform.localRotation = Quaternion.identity;
+			instance.transform.localScale = Vector3.one;
 		}
 		else
 		{
-			gameObject = this.preview;
+			instance = this.preview;
 		}
-		int valueUpgradeWithName = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName(this.nameObject + "Ingredients");
-		StandObject component = gameObject.GetComponent<StandObject>();
-		component.Init(valueUpgradeWithName);
-		component.SetAdditionalCost(Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(namePrefab, "AdditionalCost")));
-		this.stand = gameObject;
+		int ingredientsUpgrade = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName(this.nameObject + "Ingredients");
+		StandObject standObject = instance.GetComponent<StandObject>();
+		standObject.Init(ingredientsUpgrade);
+		standObject.SetAdditionalCost(Convert.ToInt32(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(namePrefab, "AdditionalCost")));
+		this.stand = instance;
 	}
 
 	public void PreviewInit()

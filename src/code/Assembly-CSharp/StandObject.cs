@@ -3,16 +3,16 @@ using UnityEngine;
 
 public class StandObject : RootObject
 {
-	public void Init(int UpgradeValue)
+	public void Init(int upgradeValue)
 	{
 		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == 4)
 		{
-			UpgradeValue = this.pipes.Length;
+			upgradeValue = this.pipes.Length;
 		}
-		this.TurnOnPipe(UpgradeValue);
+		this.TurnOnPipe(upgradeValue);
 		if (this.fastCounter)
 		{
-			this.fastCounter.Set(UpgradeValue);
+			this.fastCounter.Set(upgradeValue);
 		}
 	}
 
@@ -41,13 +41,13 @@ public class StandObject : RootObject
 
 	private void CloseAllPipes()
 	{
-		int num = this.closePipes.Length;
-		int num2 = this.pipes.Length;
-		for (int i = 0; i < num; i++)
+		int closeCount = this.closePipes.Length;
+		int pipeCount = this.pipes.Length;
+		for (int i = 0; i < closeCount; i++)
 		{
 			this.closePipes[i].SetActive(true);
 		}
-		for (int j = 0; j < num2; j++)
+		for (int j = 0; j < pipeCount; j++)
 		{
 			this.pipes[j].SetActive(false);
 		}
@@ -55,8 +55,8 @@ public class StandObject : RootObject
 
 	public void SetAdditionalCost(int value)
 	{
-		int num = this.pipes.Length;
-		for (int i = 0; i < num; i++)
+		int count = this.pipes.Length;
+		for (int i = 0; i < count; i++)
 		{
 			if (this.pipes[i].GetComponent<MonoBehaviour>() is IDispenserObject)
 			{

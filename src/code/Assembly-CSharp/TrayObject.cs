@@ -30,7 +30,7 @@ public class TrayObject : InteractiveObject, INotificationCallback
 		NotificationCenter.DefaultCenter().PostNotification(this, "OnTrayIngredient", new TrayIngridient(this, ingredient, TrayIngridientType.barTray));
 	}
 
-	public void Init(Ingredient ingredient, string _callback)
+	public void Init(Ingredient ingredient, string callback)
 	{
 		this.currentIngredient = ingredient;
 		if (this.showIngredient)
@@ -41,7 +41,7 @@ public class TrayObject : InteractiveObject, INotificationCallback
 		{
 			this.anim.SetInteger("type", this.GetViewID(this.currentIngredient.Value));
 		}
-		this.callback = _callback;
+		this.callback = callback;
 		NotificationCenter.DefaultCenter().PostNotification(this, "OnTrayIngredient", new TrayIngridient(this, ingredient, TrayIngridientType.JuicerTray));
 	}
 
@@ -95,10 +95,10 @@ public class TrayObject : InteractiveObject, INotificationCallback
 			}
 			else if (LocalSingletonBehaviour<InventoryManager>.I.Contains(GameConst.GetRequiredValuesWithID(this.currentIngredient.Value)))
 			{
-				Ingredient item2 = LocalSingletonBehaviour<InventoryManager>.I.GetItem(GameConst.GetRequiredValuesWithID(this.currentIngredient.Value), this.currentIngredient.Value, this.removeValues);
+				Ingredient pickedItem = LocalSingletonBehaviour<InventoryManager>.I.GetItem(GameConst.GetRequiredValuesWithID(this.currentIngredient.Value), this.currentIngredient.Value, this.removeValues);
 				NotificationCenter.DefaultCenter().PostNotification(this, "UpdateInventory", new Ingredient[]
 				{
-					item2,
+					pickedItem,
 					this.currentIngredient
 				});
 			}

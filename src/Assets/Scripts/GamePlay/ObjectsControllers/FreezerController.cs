@@ -57,23 +57,23 @@ public class FreezerController : ObjectController, IUpgradeObject
 		return null;
 	}
 
-	public override bool CanBeUpgrade(string fullkeyupgrade)
+	public override bool CanBeUpgrade(string keyUpgrade)
 	{
 		if (GetSumUpgrade() > 0)
 		{
-			return System.Convert.ToBoolean(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(fullkeyupgrade, "CanUpgradeNext"));
+			return System.Convert.ToBoolean(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(keyUpgrade, "CanUpgradeNext"));
 		}
 		return false;
 	}
 
 	public override int GetSumUpgrade()
 	{
-		int num = 0;
+		int sum = 0;
 		foreach (string key in upgrades.Keys)
 		{
-			num += upgrades[key];
+			sum += upgrades[key];
 		}
-		return num;
+		return sum;
 	}
 
 	private bool IsDoubleFreezer()
@@ -96,11 +96,11 @@ public class FreezerController : ObjectController, IUpgradeObject
 			Object.Destroy(preview);
 		}
 		upgrades.Clear();
-		int valueUpgradeWithName = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer1");
-		int valueUpgradeWithName2 = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer2");
-		upgrades.Add("Freezer1", valueUpgradeWithName);
-		upgrades.Add("Freezer2", valueUpgradeWithName2);
-		if (valueUpgradeWithName != 0)
+		int freezer1Upgrade = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer1");
+		int freezer2Upgrade = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer2");
+		upgrades.Add("Freezer1", freezer1Upgrade);
+		upgrades.Add("Freezer2", freezer2Upgrade);
+		if (freezer1Upgrade != 0)
 		{
 			InstancePrefab(nameObject + "_" + GetUpgradeKey(), isPartInit: true);
 		}
@@ -166,12 +166,12 @@ public class FreezerController : ObjectController, IUpgradeObject
 			int childCount2 = obj.transform.childCount;
 			for (int k = 0; k < childCount2; k++)
 			{
-				GameObject gameObject = obj.transform.GetChild(k).gameObject;
-				if ((bool)gameObject.GetComponent<FreezerObject>())
+				GameObject childObject = obj.transform.GetChild(k).gameObject;
+				if ((bool)childObject.GetComponent<FreezerObject>())
 				{
-					gameObject.GetComponent<FreezerObject>().Init();
-					gameObject.GetComponent<FreezerObject>().Target = Target;
-					freezers.Add(gameObject.GetComponent<FreezerObject>());
+					childObject.GetComponent<FreezerObject>().Init();
+					childObject.GetComponent<FreezerObject>().Target = Target;
+					freezers.Add(childObject.GetComponent<FreezerObject>());
 				}
 			}
 		}
@@ -207,23 +207,23 @@ public class FreezerController : ObjectController, IUpgradeObject
 		}
 	}
 
-	private void RefreshFreezerView(FreezerObject fo, bool active = true)
+	private void RefreshFreezerView(FreezerObject freezer, bool active = true)
 	{
 		if (active)
 		{
-			fo.Init();
-			fo.Target = Target;
-			if (!freezers.Contains(fo))
+			freezer.Init();
+			freezer.Target = Target;
+			if (!freezers.Contains(freezer))
 			{
-				freezers.Add(fo);
+				freezers.Add(freezer);
 			}
 		}
 		else
 		{
-			fo.Hide();
-			if (freezers.Contains(fo))
+			freezer.Hide();
+			if (freezers.Contains(freezer))
 			{
-				freezers.Remove(fo);
+				freezers.Remove(freezer);
 			}
 		}
 	}
@@ -231,11 +231,11 @@ public class FreezerController : ObjectController, IUpgradeObject
 	public void PreviewInit()
 	{
 		upgrades.Clear();
-		int valueUpgradeWithName = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer1");
-		int valueUpgradeWithName2 = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer2");
-		upgrades.Add("Freezer1", valueUpgradeWithName);
-		upgrades.Add("Freezer2", valueUpgradeWithName2);
-		if (valueUpgradeWithName != 0)
+		int freezer1Upgrade = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer1");
+		int freezer2Upgrade = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Freezer2");
+		upgrades.Add("Freezer1", freezer1Upgrade);
+		upgrades.Add("Freezer2", freezer2Upgrade);
+		if (freezer1Upgrade != 0)
 		{
 			InstancePrefab(nameObject + "_" + GetUpgradeKey(), isPartInit: false);
 		}

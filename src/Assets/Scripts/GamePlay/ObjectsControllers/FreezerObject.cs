@@ -230,9 +230,9 @@ public class FreezerObject : CookingObject, INotificationCallback
 		isWorking = false;
 	}
 
-	public void SetProgressBar(SpriteProgressBarController s, Vector3 offset)
+	public void SetProgressBar(SpriteProgressBarController bar, Vector3 offset)
 	{
-		progressBar = s;
+		progressBar = bar;
 		Vector3 position = base.transform.position;
 		progressBar.GetComponent<RectTransform>().position = position;
 		Vector3 localPosition = progressBar.GetComponent<RectTransform>().localPosition;

@@ -40,8 +40,8 @@ public class FireworkController : ObjectController, IUpgradeObject
     {
         if (spawn)
         {
-            GameObject bakerPrefab = LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), nameObject, namePrefab);
-            if (bakerPrefab != null)
+            GameObject prefab = LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), nameObject, namePrefab);
+            if (prefab != null)
             {
                 var instance = Instantiate(LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), nameObject, namePrefab));
                 instance.transform.SetParent(transform);
@@ -81,8 +81,8 @@ public class FireworkController : ObjectController, IUpgradeObject
 
         if (spawn)
         {
-            GameObject bakerPrefab = LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), nameObject, upgradeValue);
-            if (bakerPrefab != null)
+            GameObject prefab = LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), nameObject, upgradeValue);
+            if (prefab != null)
             {
                 var instance = Instantiate(LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), nameObject, upgradeValue));
                 instance.transform.SetParent(transform);

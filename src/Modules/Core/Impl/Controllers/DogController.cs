@@ -291,10 +291,10 @@ public class DogController : InteractiveObject, IUpgradeObject
         }
         else if (GetBurnerDishesForMoving() != null && _burnerDishes != null)
         {
-            var test = GetBurnerDishesForMoving();
-            if (test != null)
+            var burnerDish = GetBurnerDishesForMoving();
+            if (burnerDish != null)
             {
-                _currentTarget = new TargetDog(test.Burner.transform, TargetType.Juice);
+                _currentTarget = new TargetDog(burnerDish.Burner.transform, TargetType.Juice);
                 _currentTarget.IsActive = true;
                 TargetToMove = _currentTarget.TargetTransform;
                 _robotState = RobotState.TakeDish;

@@ -89,23 +89,23 @@ public class JuicerController : ObjectController, IUpgradeObject
         }
     }
 
-    void RefreshJuicerView(BlenderObject bo, bool active)
+    void RefreshJuicerView(BlenderObject blender, bool active)
     {
         if (active)
         {
-            bo.Init();
-            bo.Target = Target;
-            if (!blenders.Contains(bo))
+            blender.Init();
+            blender.Target = Target;
+            if (!blenders.Contains(blender))
             {
-                blenders.Add(bo);
+                blenders.Add(blender);
             }
         }
         else
         { 
-            bo.Hide();
-            if (blenders.Contains(bo))
+            blender.Hide();
+            if (blenders.Contains(blender))
             {
-                blenders.Remove(bo);
+                blenders.Remove(blender);
             }
         }
     }

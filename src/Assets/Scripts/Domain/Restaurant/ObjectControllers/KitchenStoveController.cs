@@ -32,23 +32,23 @@ public class KitchenStoveController : ObjectController, IUpgradeObject
     {
         upgrades.Clear();
 
-        var barTraiesNum = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("KitchenStove1TraiesNum");
+        var burnersNum = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("KitchenStove1TraiesNum");
         var kitchenStoveSpeed = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("KitchenStove1Speed");
         kitchenStoveSpeed = Mathf.Clamp(kitchenStoveSpeed, 1, 100);
 
         if (TransitionManager.I.GetCurrentSceneWorld() == 4)
         {
-            barTraiesNum = burners.Count;
+            burnersNum = burners.Count;
         }
 
-        upgrades.Add("KitchenStoveBurnersNum", barTraiesNum);
+        upgrades.Add("KitchenStoveBurnersNum", burnersNum);
         upgrades.Add("KitchenStoveBurnersSpeed", kitchenStoveSpeed);
 
         SetTimeMultiplier(Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(string.Format("KitchenStove1Speed_{0}", kitchenStoveSpeed), "TimeMultiplier")));
 
         SetTimeBurn(Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(string.Format("KitchenStove1Speed_{0}", kitchenStoveSpeed), "TimeBurn")));
 
-        SetBurners(barTraiesNum);
+        SetBurners(burnersNum);
     }
 
     void BurnerReady(Notification notification)
@@ -83,18 +83,18 @@ public class KitchenStoveController : ObjectController, IUpgradeObject
 
 
 
-    public void SetBurners(int barTraiesNum)
+    public void SetBurners(int burnersNum)
     {
         if (fastCounter)
         {
-            fastCounter.Set(barTraiesNum);
+            fastCounter.Set(burnersNum);
         }
 
         for (int i = 0; i < burners.Count; i++)
         {
             var burner = burners[i];
             burner.KitchenStoveController = this;
-            if (i <= barTraiesNum - 1)
+            if (i <= burnersNum - 1)
             {
                 burner.gameObject.SetActive(true);
                 burner.Init(pointsProgressBar[i]);
