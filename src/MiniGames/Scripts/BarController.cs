@@ -105,8 +105,7 @@ public class BarController : ObjectController, IUpgradeObject
 
 	public void ShowUpgrade(UpgradeValue upgradeValue)
 	{
-		string name = upgradeValue.Name;
-		if (name == "Bar1Speed")
+		if (upgradeValue.Name == "Bar1Speed")
 		{
 			this.SetTimeMultiplier(Convert.ToSingle(GlobalSingletonBehaviour<ConfigsData>.I.GetObjectPropertieValue(string.Format("{0}_{1}", "Bar1Speed", upgradeValue.Value), "TimeMultiplier")));
 		}
@@ -245,7 +244,6 @@ public class BarController : ObjectController, IUpgradeObject
 
 	private IEnumerator WaitingPlace()
 	{
-		_ = this.barTraies.Count;
 		bool freePlaceExist = false;
 		while (!freePlaceExist)
 		{

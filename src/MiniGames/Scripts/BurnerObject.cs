@@ -138,7 +138,7 @@ public class BurnerObject : CookingObject, INotificationCallback
 
 	private void SetProgressColor(Color color)
 	{
-		if ((bool)this.progressBar)
+		if (this.progressBar)
 		{
 			Image[] images = this.progressBar.GetComponentsInChildren<Image>();
 			for (int i = 0; i < images.Length; i++)
@@ -239,8 +239,7 @@ public class BurnerObject : CookingObject, INotificationCallback
 		Ingredient ingredientWithValue = GameConst.GetIngredientWithValue(base.required.Value + this.addedValue);
 		if (isCooked)
 		{
-			Ingredient ingredient2 = GameConst.GetIngredientWithValue(0);
-			this.currentIngredient = (ingredientWithValue = ingredient2);
+			this.currentIngredient = (ingredientWithValue = GameConst.GetIngredientWithValue(0));
 			NotificationCenter.DefaultCenter().PostNotification(this, "OnBurntout");
 		}
 		NotificationCenter.DefaultCenter().PostNotification(this, "BurnerReady", ingredientWithValue);
@@ -274,7 +273,7 @@ public class BurnerObject : CookingObject, INotificationCallback
 		}
 		this.currentIngredient = null;
 		this.ingredientSprite.sprite = null;
-		if ((bool)this.ingredientObject)
+		if (this.ingredientObject)
 		{
 			UnityEngine.Object.Destroy(this.ingredientObject);
 		}
@@ -287,7 +286,7 @@ public class BurnerObject : CookingObject, INotificationCallback
 		{
 			this.currentIngredient = null;
 			this.ingredientSprite.sprite = null;
-			if ((bool)this.ingredientObject)
+			if (this.ingredientObject)
 			{
 				UnityEngine.Object.Destroy(this.ingredientObject);
 			}

@@ -212,7 +212,7 @@ public class TableClientController : ClientController, IClientController
         }
         StartCoroutine(Leaving());
         PlayPlayRandomSfxMoneyTaked();
-        NotificationCenter.DefaultCenter().PostNotification((Component)this, "OnTakePayment");
+        NotificationCenter.DefaultCenter().PostNotification(this, "OnTakePayment");
         this.TakePayment();
         this.bubble.HideCash();
         this.CurrentState = State.None;

@@ -91,7 +91,7 @@ public class FreezerController : ObjectController, IUpgradeObject
 
 	public void Init()
 	{
-		if ((bool)preview)
+		if (preview)
 		{
 			Object.Destroy(preview);
 		}
@@ -125,7 +125,7 @@ public class FreezerController : ObjectController, IUpgradeObject
 				freezers[j].DestroyProgressBar();
 			}
 			freezers.Clear();
-			if (object.ReferenceEquals(LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), nameObject, prefabName), null))
+			if (LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), nameObject, prefabName) == null)
 			{
 				return;
 			}
@@ -156,7 +156,7 @@ public class FreezerController : ObjectController, IUpgradeObject
 			{
 				return;
 			}
-			if ((bool)obj.GetComponent<FreezerObject>())
+			if (obj.GetComponent<FreezerObject>())
 			{
 				obj.GetComponent<FreezerObject>().Init();
 				obj.GetComponent<FreezerObject>().Target = Target;
@@ -167,7 +167,7 @@ public class FreezerController : ObjectController, IUpgradeObject
 			for (int k = 0; k < childCount2; k++)
 			{
 				GameObject childObject = obj.transform.GetChild(k).gameObject;
-				if ((bool)childObject.GetComponent<FreezerObject>())
+				if (childObject.GetComponent<FreezerObject>())
 				{
 					childObject.GetComponent<FreezerObject>().Init();
 					childObject.GetComponent<FreezerObject>().Target = Target;
@@ -177,8 +177,7 @@ public class FreezerController : ObjectController, IUpgradeObject
 		}
 		else
 		{
-			int num = (IsDoubleFreezer() ? 2 : 1);
-			ShowFreezers(num);
+			ShowFreezers(IsDoubleFreezer() ? 2 : 1);
 		}
 	}
 
@@ -258,8 +257,7 @@ public class FreezerController : ObjectController, IUpgradeObject
 			InstancePrefab(nameObject + "_" + GetUpgradeKey(), isPartInit: false);
 			return;
 		}
-		int value = upgradeValue.Value;
-		ShowFreezers(value + 1);
+		ShowFreezers(upgradeValue.Value + 1);
 	}
 
 	private string GetUpgradeKey()

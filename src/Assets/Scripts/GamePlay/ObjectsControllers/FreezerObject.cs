@@ -233,8 +233,7 @@ public class FreezerObject : CookingObject, INotificationCallback
 	public void SetProgressBar(SpriteProgressBarController bar, Vector3 offset)
 	{
 		progressBar = bar;
-		Vector3 position = base.transform.position;
-		progressBar.GetComponent<RectTransform>().position = position;
+		progressBar.GetComponent<RectTransform>().position = base.transform.position;
 		Vector3 localPosition = progressBar.GetComponent<RectTransform>().localPosition;
 		progressBar.GetComponent<RectTransform>().localPosition = new Vector3(localPosition.x + offset.x, localPosition.y + offset.y, 1f);
 		progressBar.gameObject.SetActive(value: false);

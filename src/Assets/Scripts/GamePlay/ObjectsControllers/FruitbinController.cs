@@ -29,7 +29,7 @@ public class FruitbinController : ObjectController, IUpgradeObject
 	{
 		if (spawn)
 		{
-			if (object.ReferenceEquals(LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), nameObject, namePrefab), null))
+			if (LocalSingletonBehaviour<ResourcesManager>.I.GetObject(GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld(), nameObject, namePrefab) == null)
 			{
 				return;
 			}

@@ -18,7 +18,7 @@ public class FruitbinObject : InteractiveObject, INotificationCallback
 		{
 			anim = GetComponent<Animator>();
 		}
-		if ((bool)anim)
+		if (anim)
 		{
 			anim.gameObject.SetActive(value: true);
 			anim.SetInteger("type", GetViewID(ingredientValue));

@@ -60,7 +60,7 @@ public class IngredientsTableController : ObjectController, IUpgradeObject
 	public void SetTraies(int barTraiesNum)
 	{
 		int count = barTraies.Count;
-		if ((bool)fastCounter)
+		if (fastCounter)
 		{
 			fastCounter.Set(barTraiesNum);
 		}
@@ -90,8 +90,7 @@ public class IngredientsTableController : ObjectController, IUpgradeObject
 
 	public void ShowUpgrade(UpgradeValue upgradeValue)
 	{
-		string name = upgradeValue.Name;
-		if (name == "Bar1TraiesNum")
+		if (upgradeValue.Name == "Bar1TraiesNum")
 		{
 			SetTraies(upgradeValue.Value);
 		}
