@@ -145,7 +145,7 @@ public class BlenderObject : CookingObject, INotificationCallback
 
 	public void ShowUpgrade(int id)
 	{
-		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == 4)
+		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == (int)Worlds.World04)
 		{
 			this.anim.SetInteger("upgrade", 2);
 		}

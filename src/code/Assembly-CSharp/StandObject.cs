@@ -5,7 +5,7 @@ public class StandObject : RootObject
 {
 	public void Init(int upgradeValue)
 	{
-		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == 4)
+		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == (int)Worlds.World04)
 		{
 			upgradeValue = this.pipes.Length;
 		}

@@ -77,7 +77,7 @@ public class FreezerObject : CookingObject, INotificationCallback
 			progressBar.gameObject.SetActive(value: false);
 		}
 		anim.gameObject.SetActive(value: true);
-		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == 4)
+		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == (int)Worlds.World04)
 		{
 			anim.SetInteger("upgrade", 2);
 		}
@@ -95,7 +95,7 @@ public class FreezerObject : CookingObject, INotificationCallback
 
 	public void ShowUpgrade(int id)
 	{
-		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == 4)
+		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == (int)Worlds.World04)
 		{
 			anim.SetInteger("upgrade", 2);
 			workDuration = 2f;

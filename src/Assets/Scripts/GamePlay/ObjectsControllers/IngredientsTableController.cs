@@ -47,7 +47,7 @@ public class IngredientsTableController : ObjectController, IUpgradeObject
 	{
 		_dessertIndicators = new List<DessertIndicator>();
 		barTraiesNum = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("Bar1PlatesNum");
-		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == 4)
+		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == (int)Worlds.World04)
 		{
 			barTraiesNum = barTraies.Count;
 		}

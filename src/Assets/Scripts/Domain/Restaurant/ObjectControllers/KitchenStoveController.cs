@@ -36,7 +36,7 @@ public class KitchenStoveController : ObjectController, IUpgradeObject
         var kitchenStoveSpeed = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("KitchenStove1Speed");
         kitchenStoveSpeed = Mathf.Clamp(kitchenStoveSpeed, 1, 100);
 
-        if (TransitionManager.I.GetCurrentSceneWorld() == 4)
+        if (TransitionManager.I.GetCurrentSceneWorld() == (int)Worlds.World04)
         {
             burnersNum = burners.Count;
         }
