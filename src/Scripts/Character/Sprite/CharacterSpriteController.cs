@@ -29,7 +29,7 @@ public class CharacterSpriteController : MonoBehaviour
         foreach (var item in LocalSingletonBehaviour<UpgradesManager>.I.UpgradeObjects)
         {
             if (item is BarController)
-                _juicerTransform = (item as BarController).transform;
+                _barTransform = (item as BarController).transform;
         }
     }
     
@@ -48,18 +48,18 @@ public class CharacterSpriteController : MonoBehaviour
     private SpriteRenderer _sprite;
     public SortingGroup sortingGroup;
     
-    private Transform _juicerTransform;
+    private Transform _barTransform;
     private bool _sortedUP;
     private bool _sortedDown;
     private void SortingKostil()
     {
-        if (agent.position.z <= _juicerTransform.position.z && !_sortedUP)
+        if (agent.position.z <= _barTransform.position.z && !_sortedUP)
         {
             ChangeSortingLayer(3);
             _sortedUP = true;
             _sortedDown = false;
         }
-        if (agent.position.z >= _juicerTransform.position.z && !_sortedDown)
+        if (agent.position.z >= _barTransform.position.z && !_sortedDown)
         {
             ChangeSortingLayer(-3);
             _sortedUP = false;

@@ -18,7 +18,7 @@ public class DogSpriteController : MonoBehaviour
 	private readonly Vector3 rightScale = new Vector3(1, 1, 1);
 	private Vector3 lastPos;
 	private SpriteRenderer _sprite;
-	private Transform _juicerTransform;
+	private Transform _barTransform;
 	private bool _sortedUP;
 	private bool _sortedDown;
 
@@ -36,7 +36,7 @@ public class DogSpriteController : MonoBehaviour
 		{
 			if (o is BarController)
 			{
-				_juicerTransform = (o as BarController).transform;
+				_barTransform = (o as BarController).transform;
 			}
 		}
 	}
@@ -71,7 +71,7 @@ public class DogSpriteController : MonoBehaviour
 
 	void SortingKostil()
 	{
-		if (agent.position.z <= _juicerTransform.position.z && _sortedUP == false)
+		if (agent.position.z <= _barTransform.position.z && _sortedUP == false)
 
 		{
 			ChangeSortingLayer(3);
@@ -79,7 +79,7 @@ public class DogSpriteController : MonoBehaviour
 			_sortedDown = false;
 		}
 
-		if (agent.position.z >= _juicerTransform.position.z && _sortedDown == false)
+		if (agent.position.z >= _barTransform.position.z && _sortedDown == false)
 
 		{
 			ChangeSortingLayer(-3);
