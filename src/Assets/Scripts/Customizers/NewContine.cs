@@ -8,7 +8,7 @@ public class NewContine : MonoBehaviour
     UIManagerShop uIManagerShop;
     void Awake()
     {
-        contBut = this.GetComponent<Button>();
+        contBut = GetComponent<Button>();
 
         uIManagerGame = FindObjectOfType<UIManagerGame>();
         uIManagerShop = FindObjectOfType<UIManagerShop>();

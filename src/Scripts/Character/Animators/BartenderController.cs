@@ -15,7 +15,7 @@ public class BartenderController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        _basePosition = this.GetComponent<Transform>().position;
+        _basePosition = GetComponent<Transform>().position;
 
         NotificationCenter.DefaultCenter().AddObserver(this, "OnBarStartCooking");
         NotificationCenter.DefaultCenter().AddObserver(this, "OnOrdersQueueEmpty");

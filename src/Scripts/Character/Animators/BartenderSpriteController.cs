@@ -12,8 +12,8 @@ public class BartenderSpriteController : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        _basePosition = this.GetComponent<Transform>().position;
-        _bartenderSprite = this.GetComponent<SpriteRenderer>();
+        _basePosition = GetComponent<Transform>().position;
+        _bartenderSprite = GetComponent<SpriteRenderer>();
 
         NotificationCenter.DefaultCenter().AddObserver(this, "OnBarStartCooking");
         NotificationCenter.DefaultCenter().AddObserver(this, "OnOrdersQueueEmpty");
@@ -30,14 +30,14 @@ public class BartenderSpriteController : MonoBehaviour
             case OrderType.BaseOrder:
                 anim.SetBool("CookingLeft", true);
                 anim.SetBool("CookingRight", false);
-                this.transform.position = new Vector3(_basePosition.x - 60f, _basePosition.y, _basePosition.z);
+                transform.position = new Vector3(_basePosition.x - 60f, _basePosition.y, _basePosition.z);
                 _bartenderSprite.flipX = false;
                 break;
 
             case OrderType.Dessert:
                 anim.SetBool("CookingRight", true);
                 anim.SetBool("CookingLeft", false);
-                this.transform.position = new Vector3(_basePosition.x + 60f, _basePosition.y, _basePosition.z);
+                transform.position = new Vector3(_basePosition.x + 60f, _basePosition.y, _basePosition.z);
                 _bartenderSprite.flipX = true;
                 break;
         }
@@ -47,7 +47,7 @@ public class BartenderSpriteController : MonoBehaviour
     {
         anim.SetBool("CookingLeft", false);
         anim.SetBool("CookingRight", false);
-        this.transform.position = new Vector3(_basePosition.x, _basePosition.y, _basePosition.z);
+        transform.position = new Vector3(_basePosition.x, _basePosition.y, _basePosition.z);
     }
 
     IEnumerator ChangeIdleAnim()

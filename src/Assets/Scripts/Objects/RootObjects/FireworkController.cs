@@ -101,6 +101,6 @@ public class FireworkController : ObjectController, IUpgradeObject
     {
         var objectValue = upgradeValue.Value;
         saveValue = objectValue;
-        this.anim.SetInteger("type", objectValue);
+        anim.SetInteger("type", objectValue);
     }
 }

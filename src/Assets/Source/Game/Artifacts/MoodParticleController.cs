@@ -77,12 +77,12 @@ public class MoodParticleController : MonoBehaviour
     }
     public void MoodDown()
     {
-        this.transform.localRotation = Quaternion.Euler(90, 0, 0);
+        transform.localRotation = Quaternion.Euler(90, 0, 0);
         ChangeMood(moodDownMaterial, 0);
     }
     public void MoodUp()
     {
-        this.transform.localRotation = Quaternion.Euler(-90, 0, 0);
+        transform.localRotation = Quaternion.Euler(-90, 0, 0);
         ChangeMood(moodUpMaterial, -150);
     }
 
@@ -90,11 +90,11 @@ public class MoodParticleController : MonoBehaviour
     {
         if (moodParticleSystem == null)
         {
-            moodParticleSystem = this.GetComponent<ParticleSystem>();
+            moodParticleSystem = GetComponent<ParticleSystem>();
         }
         if (particleRenderer == null)
         {
-            particleRenderer = this.GetComponent<ParticleSystemRenderer>();
+            particleRenderer = GetComponent<ParticleSystemRenderer>();
         }
     }
 }

@@ -173,7 +173,7 @@ public class DogController : InteractiveObject, IUpgradeObject
 
         if (_currentTarget.Type == TargetType.Coin)
         {
-            Vector2 dogPos = new Vector2(this.transform.position.x, transform.position.z);
+            Vector2 dogPos = new Vector2(transform.position.x, transform.position.z);
             Vector2 targetPos = new Vector2(_currentTarget.TargetTransform.transform.position.x, _currentTarget.TargetTransform.transform.position.z);
             if (Vector3.Distance(dogPos, targetPos) < 120f)
             {
@@ -198,7 +198,7 @@ public class DogController : InteractiveObject, IUpgradeObject
             {
                 case RobotState.TakeDish:
                     {
-                        Vector2 dogPos = new Vector2(this.transform.position.x, transform.position.z);
+                        Vector2 dogPos = new Vector2(transform.position.x, transform.position.z);
                         Vector2 targetPos = new Vector2(_currentTarget.TargetTransform.transform.position.x, _currentTarget.TargetTransform.transform.position.z);
                         if (Vector3.Distance(dogPos, targetPos) < 250f)
                         {
@@ -223,7 +223,7 @@ public class DogController : InteractiveObject, IUpgradeObject
                     }
                 case RobotState.PutDish:
                     {
-                        Vector2 dogPos = new Vector2(this.transform.position.x, transform.position.z);
+                        Vector2 dogPos = new Vector2(transform.position.x, transform.position.z);
                         Vector2 targetPos = new Vector2(TargetToMove.transform.position.x, TargetToMove.transform.position.z);
                         if (Vector3.Distance(dogPos, targetPos) < 200f)
                         {
