@@ -143,7 +143,7 @@ public class BlenderObject : CookingObject, INotificationCallback
 		this.anim.gameObject.SetActive(false);
 	}
 
-	public void ShowUpgrade(int id)
+	public void ShowUpgrade(int upgrade)
 	{
 		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == (int)Worlds.World04)
 		{
@@ -151,8 +151,8 @@ public class BlenderObject : CookingObject, INotificationCallback
 		}
 		else
 		{
-			this.anim.SetInteger("upgrade", id);
-			if (id == 0)
+			this.anim.SetInteger("upgrade", upgrade);
+			if (upgrade == 0)
 			{
 				this.workDuration = 2f;
 			}

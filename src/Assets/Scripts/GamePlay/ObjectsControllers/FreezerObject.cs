@@ -93,7 +93,7 @@ public class FreezerObject : CookingObject, INotificationCallback
 		anim.gameObject.SetActive(value: false);
 	}
 
-	public void ShowUpgrade(int id)
+	public void ShowUpgrade(int upgrade)
 	{
 		if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == (int)Worlds.World04)
 		{
@@ -101,8 +101,8 @@ public class FreezerObject : CookingObject, INotificationCallback
 			workDuration = 2f;
 			return;
 		}
-		anim.SetInteger("upgrade", id);
-		if (id == 2)
+		anim.SetInteger("upgrade", upgrade);
+		if (upgrade == 2)
 		{
 			workDuration = 2f;
 		}
