@@ -31,7 +31,7 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            // The simpler rule of the spec: every transform is a RectTransform.
+            // Every transform is a RectTransform, UI or not.
             transformComponent = new RectTransform();
             transformComponent.go = this;
             components.Add(transformComponent);

@@ -269,7 +269,7 @@ namespace UnityEngine
             }
         }
 
-        // Phase 5 of the frame.
+        // After Update: coroutines whose wait is over.
         internal static void ResumeDue()
         {
             running.RemoveAll(c => c.done);
@@ -282,7 +282,7 @@ namespace UnityEngine
             }
         }
 
-        // Phase 7 of the frame.
+        // After LateUpdate: those waiting for the end of frame.
         internal static void ResumeEndOfFrame()
         {
             inEndOfFrame = true;
