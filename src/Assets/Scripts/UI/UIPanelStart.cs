@@ -24,12 +24,12 @@ public class UIPanelStart : MonoBehaviour
 
 	private Level level;
 
-	public void Init(Level Level)
+	public void Init(Level level)
 	{
-		level = Level;
-		titleText.text = GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("gui_txt7") + " " + Level.Number;
-		goalText.text = string.Format("${0}", Level.Goal.ToString());
-		expertText.text = string.Format("${0}", Level.Expert.ToString());
+		this.level = level;
+		titleText.text = GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("gui_txt7") + " " + level.Number;
+		goalText.text = string.Format("${0}", level.Goal.ToString());
+		expertText.text = string.Format("${0}", level.Expert.ToString());
 		TaskGame task = LocalSingletonBehaviour<BonusTaskManager>.I.GetTask(0);
 		TaskGame task2 = LocalSingletonBehaviour<BonusTaskManager>.I.GetTask(1);
 		bool noTasks = true;

@@ -2,12 +2,12 @@ using UnityEngine;
 
 public class TutorialImplementation15 : TutorialImplementation {
 
-    private Transform pointJukebox;
+    private Transform pointFirework;
 
     public override void Launch()
     {
         base.Launch();
-        pointJukebox = GameObject.Find("Firework1").transform;
+        pointFirework = GameObject.Find("Firework1").transform;
         StartObserve("OnLevelStart");
         LocalSingletonBehaviour<LevelLoopManager>.I.CanClientLeave = false;
     }
@@ -18,7 +18,7 @@ public class TutorialImplementation15 : TutorialImplementation {
         LocalSingletonBehaviour<LevelLoopManager>.I.OrderIsOpen = false;
         //Скрыть все объекты
         NotificationCenter.DefaultCenter().PostNotification(this, "SetActiveAllObjects", false);
-        LocalSingletonBehaviour<TutorialManager>.I.SetArrow(pointJukebox.position, SidesTutorialArrow.Top, 150f);
+        LocalSingletonBehaviour<TutorialManager>.I.SetArrow(pointFirework.position, SidesTutorialArrow.Top, 150f);
         LocalSingletonBehaviour<UIManagerGame>.I.ShowPanelHint(GlobalSingletonBehaviour<LocalizationManager>.Instance.GetText("tutorial_hnt_level15_hint1"), true, null, CloseTutor, null, LocalSingletonBehaviour<TutorialManager>.I.GetPositionPanelHint(new Vector3(LocalSingletonBehaviour<UIManagerGame>.I.GetSizePanelHint().x, 0f, -100f), SidesTutorialArrow.Top) + new Vector3(0f, 0f, 250f), true);
         LocalSingletonBehaviour<LevelLoopManager>.I.TimerIsUnlock = false;
     }
