@@ -43,19 +43,19 @@ public class UIElementFlying : MonoBehaviour
             rectTransform.localPosition += Vector3.up * Speed;
             currentTimeLife -= Time.deltaTime;
 
-            this.GetComponent<CanvasGroup>().alpha = currentTimeLife / startTimeLife;
+            GetComponent<CanvasGroup>().alpha = currentTimeLife / startTimeLife;
 
             yield return null;
         }
 
         StopCoroutine(cr_Move);
-        LocalSingletonBehaviour<ObjectPool>.I.FreeItem(this.gameObject, LocalSingletonBehaviour<EffectsManager>.I.CanvasUI.transform);
+        LocalSingletonBehaviour<ObjectPool>.I.FreeItem(gameObject, LocalSingletonBehaviour<EffectsManager>.I.CanvasUI.transform);
     }
 
     public void Restore()
     {
         currentTimeLife = timeLife;
         startTimeLife = timeLife;
-        this.GetComponent<CanvasGroup>().alpha = 1;
+        GetComponent<CanvasGroup>().alpha = 1;
     }
 }
