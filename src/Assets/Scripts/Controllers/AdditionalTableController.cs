@@ -23,7 +23,7 @@ public class AdditionalTableController : ObjectController, IUpgradeObject
         traiesNum = LocalSingletonBehaviour<UpgradesManager>.I.GetValueUpgradeWithName("AddTraiesNum") + 1;
         traiesNum = Mathf.Clamp(traiesNum, 1, 2);
 
-        if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == 4)
+        if (GlobalSingletonBehaviour<TransitionManager>.I.GetCurrentSceneWorld() == (int)Worlds.World04)
         {
             traiesNum = traies.Count;
         }
